@@ -208,14 +208,10 @@ internal unsafe partial class Module1
         CAXWeatherStationDoc_StartSerialPortThread(doc);
     }
 
-    // The edits are read back first, so the UpdateData(0) that closes the timer tick keeps what the
-    // operator typed.
-    internal static void CAXWeatherStationView_GetOperatorKeyboardEntryOptions(CAXWeatherStationView* objptr)
-    {
-        cyn((ATL.ay*)&objptr->m_sDateEditing, CWnd_GetWindowText(&objptr->m_ctrlDateEditing));
-        cyn((ATL.ay*)&objptr->m_sTimeEditing, CWnd_GetWindowText(&objptr->m_ctrlTimeEditing));
-        cyn((ATL.ay*)&objptr->m_sTransmissionCountEditing, CWnd_GetWindowText(&objptr->m_ctrlTransmissionCountEditing));
-    }
+    // What the operator typed or ticked is read back first, so the UpdateData(0) that closes the
+    // timer tick keeps it.
+    internal static void CAXWeatherStationView_GetOperatorKeyboardEntryOptions(CAXWeatherStationView* objptr) =>
+        CWnd_UpdateData((CWnd*)objptr, 1);
 
     internal static void CAXWeatherStationView_UpdateDateAndTimeToScreen(CAXWeatherStationView* objptr)
     {

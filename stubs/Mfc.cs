@@ -358,7 +358,7 @@ internal unsafe partial class Module1
         {
             bool field = kind == 'E' || kind == 'F';
             if (field && caption != null)
-                panel.Controls.Add(new Label { Text = caption, Width = 240, Height = 16 });
+                panel.Controls.Add(new Label { Text = caption, Width = parent is Form ? 480 : 300, Height = 16 });
             Control c = kind switch
             {
                 'E' => new TextBox(),
@@ -368,7 +368,7 @@ internal unsafe partial class Module1
                 _ => new Label { Text = field ? null : caption, Height = 20, BorderStyle = field ? BorderStyle.Fixed3D : BorderStyle.None },
             };
             c.Name = id.ToString();
-            c.Width = 240;
+            c.Width = parent is Form ? 480 : 300;
             c.Enabled = kind != 'I';
             panel.Controls.Add(c);
             AfxAttach(null, c);
