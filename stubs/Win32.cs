@@ -17,7 +17,7 @@ public unsafe struct _DCB { public uint DCBlength; public uint BaudRate; public 
 internal static unsafe class Win32Kernel
 {
     internal sealed class Dev { public int fd; public string path; public bool excl; public volatile uint mask; public volatile bool closed; public byte[] dcb; public readonly System.Collections.Generic.List<byte> received = new System.Collections.Generic.List<byte>(); }
-    internal sealed class Map { public int fd; }
+    internal sealed class Map { public int fd; public string created; }
     internal sealed class Mtx { }
     internal struct PollFd { public int fd; public short events, revents; }
     internal static readonly List<object> T = new List<object> { null };
@@ -40,6 +40,7 @@ internal static unsafe class Win32Kernel
 
     [DllImport("libc", SetLastError = true)] internal static extern int open(string path, int flags, int mode);
     [DllImport("libc", SetLastError = true)] internal static extern int close(int fd);
+    [DllImport("libc", SetLastError = true)] internal static extern int unlink(string path);
     [DllImport("libc", SetLastError = true)] internal static extern nint read(int fd, void* buf, nint n);
     [DllImport("libc", SetLastError = true)] internal static extern nint write(int fd, void* buf, nint n);
     [DllImport("libc", SetLastError = true)] internal static extern int poll(PollFd* fds, ulong n, int ms);
@@ -66,7 +67,12 @@ internal unsafe partial class Module1
             Win32Kernel.close(d.fd);
             if (d.excl) lock (Win32Kernel.Exclusive) Win32Kernel.Exclusive.Remove(d.path);
         }
-        else if (o is Win32Kernel.Map m) Win32Kernel.close(m.fd);
+        else if (o is Win32Kernel.Map m)
+        {
+            Win32Kernel.close(m.fd);
+            // The name goes with its creator's handle; views still mapped elsewhere stay valid.
+            if (m.created != null) Win32Kernel.unlink(m.created);
+        }
         return 1;
     }
 
@@ -178,7 +184,7 @@ internal unsafe partial class Module1
         if (fd >= 0)
         {
             if (Win32Kernel.ftruncate(fd, (long)sizeHigh << 32 | sizeLow) < 0) { Win32Kernel.close(fd); SetLastError(8); return null; }
-            var hNew = Win32Kernel.Add(new Win32Kernel.Map { fd = fd }); SetLastError(0); return hNew;
+            var hNew = Win32Kernel.Add(new Win32Kernel.Map { fd = fd, created = path }); SetLastError(0); return hNew;
         }
         if (Win32Kernel.Errno != 17 || (fd = Win32Kernel.open(path, 2, 0)) < 0) { SetLastError(5); return null; }
         var h = Win32Kernel.Add(new Win32Kernel.Map { fd = fd }); SetLastError(183); return h;
