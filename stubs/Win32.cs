@@ -25,7 +25,7 @@ internal static unsafe class Win32Kernel
     internal static readonly Dictionary<string, Mtx> NamedMutexes = new Dictionary<string, Mtx>();
     internal static readonly Dictionary<nint, object> Sections = new Dictionary<nint, object>();
     internal static readonly Dictionary<long, long> Views = new Dictionary<long, long>();
-    internal static long Hint = 0x40000000;
+    internal static long Hint = 0x30000000; // past the arena, below where Mono keeps 32-bit code
     [ThreadStatic] internal static uint LastError;
 
     internal static void* Add(object o)
@@ -204,10 +204,14 @@ internal unsafe partial class Module1
         if (size <= 0) { SetLastError(87); return null; }
         lock (Win32Kernel.Views)
         {
-            void* v = Win32Kernel.mmap((void*)Win32Kernel.Hint, (nint)size, 1 | ((access & 2) != 0 ? 2 : 0), 1, m.fd, off);
+            void* v = (void*)-1;
+            // The hint is taken only where nothing else lies; otherwise the next free low slot is tried.
+            for (long step = (size + 0xFFFF) & ~0xFFFFL; v == (void*)-1 && Win32Kernel.Hint + size < 0x80000000; Win32Kernel.Hint += step)
+            {
+                v = Win32Kernel.mmap((void*)Win32Kernel.Hint, (nint)size, 1 | ((access & 2) != 0 ? 2 : 0), 1, m.fd, off);
+                if (v != (void*)-1 && v != (void*)Win32Kernel.Hint) { Win32Kernel.munmap(v, (nint)size); v = (void*)-1; }
+            }
             if (v == (void*)-1) { SetLastError(8); return null; }
-            if ((ulong)v >= 0x80000000) { Win32Kernel.munmap(v, (nint)size); SetLastError(8); return null; }
-            Win32Kernel.Hint += (size + 0xFFFF) & ~0xFFFFL;
             Win32Kernel.Views[(long)v] = size;
             SetLastError(0);
             return v;
