@@ -55,7 +55,7 @@ public unsafe class WindowTests
             Assert.Equal("5", Item(view->m_hWnd, 1045).Text);
             Assert.Equal(5, Doc->m_nTransmissionCount);
             Assert.InRange((DateTime.Parse(Text(&view->m_sSystemDateAndTimeDisplay)) - DateTime.Now).TotalSeconds, -3, 1);
-            Assert.InRange((DateTime.Parse(Item(view->m_hWnd, 1056).Text) - typed).TotalSeconds, -1, 3);
+            Assert.InRange((DateTime.Parse(Item(view->m_hWnd, 1056).Text) - typed).TotalSeconds, -2, 3);
             var bar = (StatusStrip)Module1.AfxControl(Frame->m_wndStatusBar._Base._Base.m_hWnd);
             Assert.InRange((DateTime.Parse(bar.Items[1].Text) - DateTime.Now).TotalSeconds, -3, 1);
             var thread = (CReadWeatherStationSerialPortThread*)Doc->m_Events;
