@@ -42,7 +42,6 @@ internal static unsafe class Win32Kernel
     [DllImport("libc", SetLastError = true)] internal static extern int close(int fd);
     [DllImport("libc", SetLastError = true)] internal static extern int unlink(string path);
     [DllImport("libc", SetLastError = true)] internal static extern nint read(int fd, void* buf, nint n);
-    [DllImport("libc", SetLastError = true)] internal static extern nint write(int fd, void* buf, nint n);
     [DllImport("libc", SetLastError = true)] internal static extern int poll(PollFd* fds, ulong n, int ms);
     [DllImport("libc", SetLastError = true)] internal static extern int ftruncate(int fd, long len);
     [DllImport("libc", SetLastError = true)] internal static extern long lseek(int fd, long off, int whence);
@@ -156,24 +155,6 @@ internal unsafe partial class Module1
         if (read != null) *read = taken + (uint)Math.Max(r, 0);
         return 1;
     }
-    static int WriteFile(void* h, void* buf, uint n, uint* written, void* overlapped)
-    {
-        if (written != null) *written = 0;
-        if (!(Win32Kernel.Get(h) is Win32Kernel.Dev d)) return Win32Kernel.Fail(6);
-        uint done = 0;
-        while (done < n)
-        {
-            long w = Win32Kernel.write(d.fd, (byte*)buf + done, (nint)(n - done));
-            if (w >= 0) { done += (uint)w; continue; }
-            int e = Win32Kernel.Errno;
-            if (e != 11 && e != 4) return Win32Kernel.Fail(31);
-            var p = new Win32Kernel.PollFd { fd = d.fd, events = 4 }; // POLLOUT: fd is non-blocking
-            Win32Kernel.poll(&p, 1, 100);
-            if (written != null) *written = done;
-        }
-        if (written != null) *written = done;
-        return 1;
-    }
 
     // Named mappings are files in /dev/shm, so another process maps the same bytes.
     static void* CreateFileMappingA(void* file, void* security, uint protect, uint sizeHigh, uint sizeLow, sbyte* name)
@@ -283,8 +264,6 @@ internal unsafe partial class Module1
     static void* CreateEventA(void* security, int manualReset, int initialState, sbyte* name) =>
         Win32Kernel.Add(new EventWaitHandle(initialState != 0, manualReset != 0 ? EventResetMode.ManualReset : EventResetMode.AutoReset));
     static int SetEvent(void* h) => Win32Kernel.Get(h) is EventWaitHandle e ? (e.Set() ? 1 : 0) : Win32Kernel.Fail(6);
-    static int ResetEvent(void* h) => Win32Kernel.Get(h) is EventWaitHandle e ? (e.Reset() ? 1 : 0) : Win32Kernel.Fail(6);
-
     static void* CreateThread(void* security, uint stack, delegate*<void*, uint> start, void* param, uint flags, uint* threadId)
     {
         nint fp = (nint)start, arg = (nint)param; // no delegate* field: Mono 6.8 crashes on them
