@@ -226,15 +226,15 @@ internal unsafe partial class Module1
     // AmverSeasDocUpdate: the observation goes into the queue directory as its own file, then a line
     // into the transmission log.
     internal static void bjy(CAmverSeasDoc* objptr) => AfxWriteFile(&objptr->m_sDirectory,
-        new string(cyq((ATL.bi*)&objptr->m_sObservationFileName)), new string(cyq((ATL.bi*)&objptr->m_sObservation)), false);
+        CStringText(&objptr->m_sObservationFileName), CStringText(&objptr->m_sObservation), false);
 
     internal static void bjz(CAmverSeasDoc* objptr) => AfxWriteFile(&objptr->m_sTransmissionLogDirectory, "TransmissionLog.txt",
-        DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " queued " + new string(cyq((ATL.bi*)&objptr->m_sObservationFileName)) + "\r\n", true);
+        DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " queued " + CStringText(&objptr->m_sObservationFileName) + "\r\n", true);
 
     // Writes a file into a directory, creating the directory when first written.
     internal static void AfxWriteFile(ATL.CString* directory, string name, string text, bool append)
     {
-        string dir = new string(cyq((ATL.bi*)directory));
+        string dir = CStringText(directory);
         Directory.CreateDirectory(dir);
         if (append)
             File.AppendAllText(Path.Combine(dir, name), text);

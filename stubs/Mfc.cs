@@ -442,7 +442,7 @@ internal unsafe partial class Module1
 
     static int s_vtblDocument;
 
-    internal static AFX_MSGMAP* CCmdTarget_GetMessageMap(void* doc) => CCmdTarget_GetThisMessageMap();
+    internal static AFX_MSGMAP* CCmdTarget_GetMessageMap(void* target) => CCmdTarget_GetThisMessageMap();
 
     // CDocument::OnNewDocument
     internal static int dac(CDocument* doc)

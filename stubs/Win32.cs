@@ -16,13 +16,12 @@ public unsafe struct _DCB { public uint DCBlength; public uint BaudRate; public 
 // Kernel state: one handle table (index 0 unused, freed slots reused) and libc entry points.
 internal static unsafe class Win32Kernel
 {
-    internal sealed class Dev { public int fd; public string path; public bool excl; public volatile uint mask; public volatile bool closed; public byte[] dcb; public readonly System.Collections.Generic.List<byte> received = new System.Collections.Generic.List<byte>(); }
+    internal sealed class Dev { public int fd; public string path; public bool excl; public volatile uint mask; public volatile bool closed; public byte[] dcb; public readonly List<byte> received = new List<byte>(); }
     internal sealed class Map { public int fd; public string created; }
     internal sealed class Mtx { }
     internal struct PollFd { public int fd; public short events, revents; }
     internal static readonly List<object> T = new List<object> { null };
     internal static readonly HashSet<string> Exclusive = new HashSet<string>();
-    internal static readonly Dictionary<string, Mtx> NamedMutexes = new Dictionary<string, Mtx>();
     internal static readonly Dictionary<nint, object> Sections = new Dictionary<nint, object>();
     internal static readonly Dictionary<long, long> Views = new Dictionary<long, long>();
     internal static long Hint = 0x30000000; // past the arena, below where Mono keeps 32-bit code
@@ -116,6 +115,7 @@ internal unsafe partial class Module1
     {
         if (!(Win32Kernel.Get(h) is Win32Kernel.Dev d)) return Win32Kernel.Fail(6);
         var p = new Win32Kernel.PollFd { fd = d.fd, events = 1 };
+        var chunk = stackalloc byte[4096];
         while (true)
         {
             if (d.closed || d.mask == 0) return Win32Kernel.Fail(995);
@@ -127,7 +127,6 @@ internal unsafe partial class Module1
             {
                 // EV_RXCHAR means characters arrived: take them into the input buffer, so the next
                 // wait blocks until more come instead of reporting the same ones again.
-                var chunk = stackalloc byte[4096];
                 long got = Win32Kernel.read(d.fd, chunk, 4096);
                 if (got <= 0) continue;
                 lock (d.received) for (int i = 0; i < got; i++) d.received.Add(chunk[i]);
@@ -177,7 +176,7 @@ internal unsafe partial class Module1
         SetLastError(0);
         return Win32Kernel.Add(new Win32Kernel.Map { fd = fd });
     }
-    // Views go at hint addresses from 0x40000000: the program keeps pointers in 32-bit ints.
+    // Views go at low hint addresses: the program keeps pointers in 32-bit ints.
     static void* MapViewOfFile(void* mapping, uint access, uint offHigh, uint offLow, uint bytes)
     {
         if (!(Win32Kernel.Get(mapping) is Win32Kernel.Map m)) { SetLastError(6); return null; }
@@ -229,18 +228,13 @@ internal unsafe partial class Module1
     static void EnterCriticalSection(_RTL_CRITICAL_SECTION* cs) => Monitor.Enter(Section(cs));
     static void LeaveCriticalSection(_RTL_CRITICAL_SECTION* cs) => Monitor.Exit(Section(cs));
 
-    // Mutexes are Monitor objects (recursive, thread-owned); a name shares the object in this process.
+    // Mutexes are Monitor objects (recursive, thread-owned); the program makes only unnamed ones.
     static void* CreateMutexA(void* security, int initialOwner, sbyte* name)
     {
-        Win32Kernel.Mtx m; uint e = 0;
-        lock (Win32Kernel.NamedMutexes)
-        {
-            string n = name == null ? null : new string(name);
-            if (n != null && Win32Kernel.NamedMutexes.TryGetValue(n, out m)) e = 183;
-            else { m = new Win32Kernel.Mtx(); if (n != null) Win32Kernel.NamedMutexes[n] = m; }
-        }
+        var m = new Win32Kernel.Mtx();
         if (initialOwner != 0) Monitor.Enter(m);
-        var h = Win32Kernel.Add(m); SetLastError(e); return h;
+        SetLastError(0);
+        return Win32Kernel.Add(m);
     }
     static uint WaitForSingleObject(void* h, uint ms)
     {
