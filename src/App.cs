@@ -28,7 +28,9 @@ internal unsafe partial class Module1
         return objptr;
     }
 
-    // theApp's destructor, run at exit: releases the text message provider and its three GcRoots.
+    /// <summary>
+    /// theApp's destructor, run at exit: releases the text message provider and its three GcRoots.
+    /// </summary>
     internal static void bdm()
     {
         var provider = GetTextMessageProvider((CAmverSeasApp*)s_theApp);
@@ -84,7 +86,9 @@ internal unsafe partial class Module1
         delete(dlg);
     }
 
-    // The About box shows the application name, module version and class name the app was given.
+    /// <summary>
+    /// The About box shows the application name, module version and class name the app was given.
+    /// </summary>
     internal static CAboutDlg* CAboutDlg_startgenericbuilt(CAboutDlg* objptr, CAmverSeasApp* app)
     {
         if (s_vtblAboutDlg == 0)
@@ -98,7 +102,6 @@ internal unsafe partial class Module1
         return objptr;
     }
 
-    // Main frame
     internal static CRuntimeClass* CMainFrame_GetRuntimeClass() => AfxRuntimeClass(ref s_rtMainFrame, "CMainFrame",
         sizeof(CMainFrame), (nint)(delegate*<CObject*>)&M_CMainFrame_CreateObject, null);
 
@@ -154,7 +157,9 @@ internal unsafe partial class Module1
         delete(dlg);
     }
 
-    // Status bar: the message pane and the time pane.
+    /// <summary>
+    /// Status bar: the message pane and the time pane.
+    /// </summary>
     internal static CRuntimeClass* dcl() => AfxRuntimeClass(ref s_rtStatusBar, "CSeasStatusBar", sizeof(CSeasStatusBar),
         (nint)(delegate*<CObject*>)&bwq, null);
 
@@ -172,6 +177,7 @@ internal unsafe partial class Module1
         CStatusBar_SetPaneText((CStatusBar*)objptr, 1, DateTimeOffset.FromUnixTimeSeconds(tTime->m_time).ToLocalTime().ToString("HH:mm:ss"));
 
     // Document base classes
+
     internal static CRuntimeClass* daa() => AfxRuntimeClass(ref s_rtAmverSeasDoc, "CAmverSeasDoc", sizeof(CAmverSeasDoc),
         (nint)(delegate*<CObject*>)&CreateAmverSeasDoc, null);
 
@@ -200,7 +206,9 @@ internal unsafe partial class Module1
 
     internal static int CAmverSeasGpsDoc_IsGpsDataAvailable(CAmverSeasGpsDoc* objptr) => cab(&objptr->m_GpsData);
 
-    // GpsDocReset: the position and the fix's validity first, then the rest of the fix.
+    /// <summary>
+    /// GpsDocReset: the position and the fix's validity first, then the rest of the fix.
+    /// </summary>
     internal static void bmw(CAmverSeasGpsDoc* objptr)
     {
         int invalid = 0;
@@ -223,15 +231,19 @@ internal unsafe partial class Module1
         gps->m_Date.m_bValid = gps->m_Time.m_bValid = 0;
     }
 
-    // AmverSeasDocUpdate: the observation goes into the queue directory as its own file, then a line
-    // into the transmission log.
+    /// <summary>
+    /// AmverSeasDocUpdate: the observation goes into the queue directory as its own file, then a line
+    /// into the transmission log.
+    /// </summary>
     internal static void bjy(CAmverSeasDoc* objptr) => AfxWriteFile(&objptr->m_sDirectory,
         CStringText(&objptr->m_sObservationFileName), CStringText(&objptr->m_sObservation), false);
 
     internal static void bjz(CAmverSeasDoc* objptr) => AfxWriteFile(&objptr->m_sTransmissionLogDirectory, "TransmissionLog.txt",
         DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " queued " + CStringText(&objptr->m_sObservationFileName) + "\r\n", true);
 
-    // Writes a file into a directory, creating the directory when first written.
+    /// <summary>
+    /// Writes a file into a directory, creating the directory when first written.
+    /// </summary>
     internal static void AfxWriteFile(ATL.CString* directory, string name, string text, bool append)
     {
         string dir = CStringText(directory);
@@ -243,6 +255,7 @@ internal unsafe partial class Module1
     }
 
     // Data classes
+
     internal static void caz(CGpsLatitude* objptr)
     {
         czh((ATL.bi*)&objptr->m_sDD);

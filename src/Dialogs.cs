@@ -2,7 +2,6 @@ internal unsafe partial class Module1
 {
     static int s_vtblArchiveDlg, s_vtblSetupDlg, s_vtblFilesDlg, s_mapArchiveDlg, s_mapSetupDlg;
 
-    // Archive and transmission dialog
     internal static CArchiveTransmissionDlg* CArchiveTransmissionDlg_startgenericbuilt(CArchiveTransmissionDlg* objptr, CAXWeatherStationDoc* pDoc)
     {
         if (s_vtblArchiveDlg == 0)
@@ -21,7 +20,9 @@ internal unsafe partial class Module1
         (WM_COMMAND, 0, 1504, AfxSig_v, (nint)(delegate*<CArchiveTransmissionDlg*, void>)&CArchiveTransmissionDlg_OnArchivedObservationsDirectoryDetails),
         (WM_COMMAND, 0, 1502, AfxSig_v, (nint)(delegate*<CArchiveTransmissionDlg*, void>)&CArchiveTransmissionDlg_OnTransmissionLogDirectoryDetails));
 
-    // Loads the switches from the document and the three directories from the app and the document.
+    /// <summary>
+    /// Loads the switches from the document and the three directories from the app and the document.
+    /// </summary>
     internal static void CArchiveTransmissionDlg_BeforeDialogIsActivated(CArchiveTransmissionDlg* objptr)
     {
         var doc = (CAXWeatherStationDoc*)objptr->m_pDoc;
@@ -35,7 +36,9 @@ internal unsafe partial class Module1
         CArchiveTransmissionDlg_DisplayTransmitObservationStatusToOperator(objptr);
     }
 
-    // Each directory's controls follow its switch: the queue and the log go with transmitting.
+    /// <summary>
+    /// Each directory's controls follow its switch: the queue and the log go with transmitting.
+    /// </summary>
     internal static void CArchiveTransmissionDlg_EnableControls(CArchiveTransmissionDlg* objptr)
     {
         delegate*<CWnd*, void> transmit = objptr->m_bTransmitObservationsEnabled != 0 ? &EnableWnd : &DisableWnd;
@@ -56,7 +59,9 @@ internal unsafe partial class Module1
             : "Transmission of weather station observations is off");
     }
 
-    // Browses for a folder, starting at the current one; the chosen folder becomes the new one.
+    /// <summary>
+    /// Browses for a folder, starting at the current one; the chosen folder becomes the new one.
+    /// </summary>
     internal static bool CArchiveTransmissionDlg_BrowseDirectory(CArchiveTransmissionDlg* objptr, ATL.CString* sDirectory, ATL.ay* sTarget)
     {
         var info = (CBrowseFolder*)@new((uint)sizeof(CBrowseFolder));
@@ -89,8 +94,10 @@ internal unsafe partial class Module1
         CArchiveTransmissionDlg_BrowseDirectory(objptr, &objptr->m_sTransmissionLogDirectory,
             (ATL.ay*)&((CAmverSeasDoc*)objptr->m_pDoc)->m_sTransmissionLogDirectory);
 
-    // Setup data source dialog: six tabs, one for each of the view's data source boxes
-    // (WSC, PLB, WMO, WXT, PTU300, wind speed and direction); the active tab is the view's source.
+    /// <summary>
+    /// Setup data source dialog: six tabs, one for each of the view's data source boxes
+    /// (WSC, PLB, WMO, WXT, PTU300, wind speed and direction); the active tab is the view's source.
+    /// </summary>
     internal static CSetupDataSourceDlg* CSetupDataSourceDlg_startgenericbuilt(CSetupDataSourceDlg* objptr, CAXWeatherStationView* pView)
     {
         if (s_vtblSetupDlg == 0)
@@ -113,7 +120,9 @@ internal unsafe partial class Module1
         (WM_COMMAND, 0, 1005, AfxSig_v, (nint)(delegate*<CSetupDataSourceDlg*, void>)&CSetupDataSourceDlg_OnSetupDataSourceTab5),
         (WM_COMMAND, 0, 1006, AfxSig_v, (nint)(delegate*<CSetupDataSourceDlg*, void>)&CSetupDataSourceDlg_OnSetupDataSourceTab6));
 
-    // The view's six data source boxes lie side by side, as the tabs do.
+    /// <summary>
+    /// The view's six data source boxes lie side by side, as the tabs do.
+    /// </summary>
     static int* CSetupDataSourceDlg_Sources(CSetupDataSourceDlg* objptr) => &((CAXWeatherStationView*)objptr->m_pView)->m_bMetStationWSC;
 
     internal static void CSetupDataSourceDlg_InitialiseControls(CSetupDataSourceDlg* objptr)
@@ -123,8 +132,10 @@ internal unsafe partial class Module1
             CButton_SetCheck(&objptr->m_cTab1 + i, sources[i] != 0 ? 1 : 0);
     }
 
-    // The tab just checked becomes the active one and the others are unchecked; the view's box for it
-    // is ticked alone. A click on the active tab leaves it active.
+    /// <summary>
+    /// The tab just checked becomes the active one and the others are unchecked; the view's box for it
+    /// is ticked alone. A click on the active tab leaves it active.
+    /// </summary>
     internal static void CSetupDataSourceDlg_SetActiveTab(CSetupDataSourceDlg* objptr)
     {
         int* sources = CSetupDataSourceDlg_Sources(objptr);
@@ -147,7 +158,6 @@ internal unsafe partial class Module1
 
     internal static void CSetupDataSourceDlg_BeforeDialogIsActivated(CSetupDataSourceDlg* objptr) => CSetupDataSourceDlg_InitialiseControls(objptr);
 
-    // Files location dialog
     internal static CFilesLocationDlg* CFilesLocationDlg_startgenericbuilt(CFilesLocationDlg* objptr)
     {
         if (s_vtblFilesDlg == 0)

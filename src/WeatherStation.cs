@@ -9,7 +9,6 @@ internal unsafe partial class Module1
 
     static string CStringText(void* s) => new string(cyq((ATL.bi*)s));
 
-    // Document
     internal static CRuntimeClass* CAXWeatherStationDoc_GetRuntimeClass() => AfxRuntimeClass(ref s_rtDoc, "CAXWeatherStationDoc",
         sizeof(CAXWeatherStationDoc), (nint)(delegate*<CObject*>)&M_CAXWeatherStationDOC_CreateObject, bjm());
 
@@ -32,8 +31,10 @@ internal unsafe partial class Module1
         return objptr;
     }
 
-    // Takes what the port received, keeps an unfinished line for next time, and handles each whole
-    // NMEA sentence: $GPRMC into the GPS data, $WIMDA into the meteorological data.
+    /// <summary>
+    /// Takes what the port received, keeps an unfinished line for next time, and handles each whole
+    /// NMEA sentence: $GPRMC into the GPS data, $WIMDA into the meteorological data.
+    /// </summary>
     internal static void CAXWeatherStationDoc_OnDataReceivedNotification(CAXWeatherStationDoc* objptr, uint wParam, int lParam)
     {
         var thread = (CReadWeatherStationSerialPortThread*)objptr->m_Events;
@@ -112,8 +113,10 @@ internal unsafe partial class Module1
         return true;
     }
 
-    // Stores the current observation once and disarms the queue: a file named by its date and time
-    // in the archive when archiving is on, and in the transmission queue when transmitting is on.
+    /// <summary>
+    /// Stores the current observation once and disarms the queue: a file named by its date and time
+    /// in the archive when archiving is on, and in the transmission queue when transmitting is on.
+    /// </summary>
     internal static void CAXWeatherStationDoc_StoreObservation(CAXWeatherStationDoc* objptr)
     {
         var view = (CAXWeatherStationView*)((CDocument*)objptr)->m_pView;
@@ -142,7 +145,6 @@ internal unsafe partial class Module1
         CAXWeatherStationDoc_QueueArchiving(objptr, 0);
     }
 
-    // View
     internal static CRuntimeClass* CAXWeatherStationView_GetRuntimeClass() => AfxRuntimeClass(ref s_rtView, "CAXWeatherStationView",
         sizeof(CAXWeatherStationView), (nint)(delegate*<CObject*>)&M_CAXWeatherStationView_CreateObject, null);
 
@@ -188,8 +190,10 @@ internal unsafe partial class Module1
         return objptr;
     }
 
-    // First shown: the form's values, the two one-second timers, and the serial port thread on the
-    // port the options name.
+    /// <summary>
+    /// First shown: the form's values, the two one-second timers, and the serial port thread on the
+    /// port the options name.
+    /// </summary>
     internal static void CAXWeatherStationView_OnInitialUpdate(CAXWeatherStationView* objptr)
     {
         CFormView_OnInitialUpdate((CFormView*)objptr);
@@ -208,8 +212,10 @@ internal unsafe partial class Module1
         CAXWeatherStationDoc_StartSerialPortThread(doc);
     }
 
-    // What the operator typed or ticked is read back first, so the UpdateData(0) that closes the
-    // timer tick keeps it.
+    /// <summary>
+    /// What the operator typed or ticked is read back first, so the UpdateData(0) that closes the
+    /// timer tick keeps it.
+    /// </summary>
     internal static void CAXWeatherStationView_GetOperatorKeyboardEntryOptions(CAXWeatherStationView* objptr) =>
         CWnd_UpdateData((CWnd*)objptr, 1);
 
@@ -241,7 +247,9 @@ internal unsafe partial class Module1
             "Transmission enabled" : "Transmission disabled"));
     }
 
-    // The operator's clock, corrected by the offset, is written back into the date and time edits.
+    /// <summary>
+    /// The operator's clock, corrected by the offset, is written back into the date and time edits.
+    /// </summary>
     internal static void CAXWeatherStationView_CheckOffSetClockRevision(CAXWeatherStationView* objptr)
     {
         var corrected = DateTime.Now.AddSeconds(objptr->m_nOffsetSeconds);
@@ -251,8 +259,10 @@ internal unsafe partial class Module1
         cyn((ATL.ay*)&objptr->m_sLastTimeEditing, (ATL.ay*)&objptr->m_sTimeEditing);
     }
 
-    // A changed date or time edit gives a new offset (operator's clock less the system clock); a
-    // changed transmission count edit becomes the document's count.
+    /// <summary>
+    /// A changed date or time edit gives a new offset (operator's clock less the system clock); a
+    /// changed transmission count edit becomes the document's count.
+    /// </summary>
     internal static void CAXWeatherStationView_UpdateDataToBeTransmittedIfOffsetChangeNeeds(CAXWeatherStationView* objptr)
     {
         string date = CStringText(&objptr->m_sDateEditing), time = CStringText(&objptr->m_sTimeEditing);
@@ -271,8 +281,10 @@ internal unsafe partial class Module1
         }
     }
 
-    // Serial port thread: opens the port named in the options and keeps it until told to stop;
-    // the serial library's listener posts the configured message to the view for received data.
+    /// <summary>
+    /// Serial port thread: opens the port named in the options and keeps it until told to stop;
+    /// the serial library's listener posts the configured message to the view for received data.
+    /// </summary>
     internal static void CReadWeatherStationSerialPortThread_Start(CReadWeatherStationSerialPortThread* objptr)
     {
         objptr->m_hShutdown = (int)CreateEventA(null, 1, 0, null);
@@ -312,6 +324,7 @@ internal unsafe partial class Module1
     }
 
     // Serial library
+
     internal static int CSerialWnd_Open(CSerialWnd* objptr, sbyte* lpszDevice, HWND__* hwndDest, uint nComMsg, int lParam, uint dwInQueue, uint dwOutQueue)
     {
         var serial = (CSerial*)objptr;
@@ -348,7 +361,9 @@ internal unsafe partial class Module1
     internal static int CSerial_Read(CSerial* serial, void* pData, uint iLen, uint* pdwRead) =>
         ReadFile((void*)serial->m_hFileCom, pData, iLen, pdwRead, null) != 0 ? 0 : serial->m_lLastError = (int)GetLastError();
 
-    // The listener: waits for port events and hands each to OnEvent, until Close stops it.
+    /// <summary>
+    /// The listener: waits for port events and hands each to OnEvent, until Close stops it.
+    /// </summary>
     internal static uint _ThreadRead(CSerialEx* csE)
     {
         var serial = (CSerial*)csE;

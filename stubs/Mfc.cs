@@ -103,8 +103,10 @@ internal unsafe partial class Module1
 
     internal static CRuntimeClass* dai() => AfxRuntimeClass(ref s_rtException, "CException", sizeof(CException), 0, null);
 
-    // Finds the handler of a message in obj's map and its base maps, as CCmdTarget::OnCmdMsg and
-    // CWnd::OnWndMsg do; returns false when none handles it.
+    /// <summary>
+    /// Finds the handler of a message in obj's map and its base maps, as CCmdTarget::OnCmdMsg and
+    /// CWnd::OnWndMsg do; returns false when none handles it.
+    /// </summary>
     internal static bool AfxDispatch(void* obj, uint msg, uint code, uint id, uint wParam, int lParam, out int result)
     {
         result = 0;
@@ -128,8 +130,10 @@ internal unsafe partial class Module1
         return false;
     }
 
-    // A command goes to each target in turn until one handles it: view, frame, document, app for the
-    // frame's menu; view, document for the view's controls; the dialog for its controls.
+    /// <summary>
+    /// A command goes to each target in turn until one handles it: view, frame, document, app for the
+    /// frame's menu; view, document for the view's controls; the dialog for its controls.
+    /// </summary>
     internal static bool AfxRouteCommand(uint id, uint code, params nint[] targets)
     {
         foreach (var t in targets)
@@ -152,6 +156,7 @@ internal unsafe partial class Module1
     }
 
     // Window table
+
     internal static int AfxAttach(CWnd* w, Control c)
     {
         int h;
@@ -213,6 +218,7 @@ internal unsafe partial class Module1
     internal static void AfxThrowOleException(int hr) => throw new COMException(null, hr);
 
     // Win32 window calls
+
     internal static int EnableWindow(int h, int enable)
     {
         var c = AfxControl((HWND__*)h);
@@ -284,8 +290,6 @@ internal unsafe partial class Module1
         return w;
     }
 
-    internal static string CWnd_GetWindowText(CWnd* w) => AfxControl(w->m_hWnd)?.Text ?? "";
-
     internal static void CWnd_SetWindowText(CWnd* w, string text)
     {
         var c = AfxControl(w->m_hWnd);
@@ -302,7 +306,6 @@ internal unsafe partial class Module1
         return s_icons.Count - 1;
     }
 
-    // Data exchange
     internal static int CWnd_UpdateData(CWnd* w, int bSaveAndValidate)
     {
         CDataExchange dx;
@@ -349,7 +352,9 @@ internal unsafe partial class Module1
             c.Checked = *value != 0;
     }
 
-    // Templates: the program's table of control id, kind and caption, laid out in columns.
+    /// <summary>
+    /// Templates: the program's table of control id, kind and caption, laid out in columns.
+    /// </summary>
     internal static void AfxCreateTemplate(Control parent, int idTemplate, CWnd* owner, params nint[] commandTargets)
     {
         var panel = new FlowLayoutPanel { Dock = DockStyle.Fill, FlowDirection = FlowDirection.TopDown, AutoScroll = true };
@@ -385,7 +390,6 @@ internal unsafe partial class Module1
         }
     }
 
-    // Dialogs
     internal static Form AfxCreateDialog(CDialog* d, CWnd* parent)
     {
         var form = new Form { Text = AfxLoadString(d->m_nIDTemplate), Width = 540, Height = 420, StartPosition = FormStartPosition.CenterParent };
@@ -411,7 +415,9 @@ internal unsafe partial class Module1
         return d->m_nModalResult;
     }
 
-    // CDialog::Create: the modeless form of the same dialog.
+    /// <summary>
+    /// CDialog::Create: the modeless form of the same dialog.
+    /// </summary>
     internal static int bgs(CDialog* d, ushort idTemplate, CWnd* parent)
     {
         d->m_nIDTemplate = idTemplate;
@@ -433,7 +439,6 @@ internal unsafe partial class Module1
         AfxControl(d->m_hWnd)?.FindForm()?.Close();
     }
 
-    // Document, frame, view
     internal static CDocument* CDocument_startgenericbuilt(CDocument* doc)
     {
         *(int*)doc = s_vtblDocument != 0 ? s_vtblDocument : (s_vtblDocument = AfxVtbl((nint)(delegate*<void*, AFX_MSGMAP*>)&CCmdTarget_GetMessageMap));
@@ -444,14 +449,18 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* CCmdTarget_GetMessageMap(void* target) => CCmdTarget_GetThisMessageMap();
 
-    // CDocument::OnNewDocument
+    /// <summary>
+    /// CDocument::OnNewDocument
+    /// </summary>
     internal static int dac(CDocument* doc)
     {
         SetDocumentModified(doc, 0);
         return 1;
     }
 
-    // CDocument::OnCloseDocument: closes the frame that shows the document.
+    /// <summary>
+    /// CDocument::OnCloseDocument: closes the frame that shows the document.
+    /// </summary>
     internal static void CDocument_DoOnCloseDocument(CDocument* doc)
     {
         var view = (CView*)doc->m_pView;
@@ -474,19 +483,25 @@ internal unsafe partial class Module1
 
     internal static void CWinApp_AddDocTemplate(CWinApp* app, CDocTemplate* t) => app->m_pDocTemplate = (int)t;
 
-    // CWinApp::OnFileNew through CSingleDocTemplate::OpenDocumentFile(NULL): document, frame with its
-    // menu, the view in it, OnNewDocument, then OnInitialUpdate.
+    /// <summary>
+    /// CWinApp::OnFileNew through CSingleDocTemplate::OpenDocumentFile(NULL): document, frame with its
+    /// menu, the view in it, OnNewDocument, then OnInitialUpdate.
+    /// </summary>
     internal static CDocument* CWinApp_OnFileNew(CWinApp* app)
     {
         var t = (CDocTemplate*)app->m_pDocTemplate;
         var doc = (CDocument*)CRuntimeClass_CreateObject((CRuntimeClass*)t->m_pDocClass);
         var frame = (CFrameWnd*)CRuntimeClass_CreateObject((CRuntimeClass*)t->m_pFrameClass);
         var view = (CFormView*)CRuntimeClass_CreateObject((CRuntimeClass*)t->m_pViewClass);
+        // LoadFrame's WS_OVERLAPPEDWINDOW; the form follows what PreCreateWindow leaves in cs.
         tagCREATESTRUCTA cs = default;
+        cs.style = 0xCF0000;
         nint pre = AfxSlot(frame, VT_PreCreateWindow);
         if (pre != 0 && ((delegate*<void*, tagCREATESTRUCTA*, int>)pre)(frame, &cs) == 0)
             return null;
-        var form = new Form { Text = AfxLoadString(t->m_nIDResource), Width = 1040, Height = 760, MainMenuStrip = new MenuStrip() };
+        var form = new Form { Text = AfxLoadString(t->m_nIDResource), Width = cs.cx > 0 ? cs.cx : 1040, Height = cs.cy > 0 ? cs.cy : 760, MainMenuStrip = new MenuStrip(),
+            MaximizeBox = (cs.style & 0x10000) != 0, MinimizeBox = (cs.style & 0x20000) != 0, ControlBox = (cs.style & 0x80000) != 0,
+            FormBorderStyle = (cs.style & 0x40000) != 0 ? FormBorderStyle.Sizable : FormBorderStyle.FixedSingle };
         AfxAttach((CWnd*)frame, form);
         frame->m_pViewActive = (int)view;
         frame->m_pDocument = (int)doc;
@@ -500,7 +515,7 @@ internal unsafe partial class Module1
             form.MainMenuStrip.Items.Add(popup);
         }
         AfxDispatch(frame, WM_CREATE, 0, 0, 0, (int)&cs, out _);
-        var panel = new Panel { Dock = DockStyle.Fill };
+        var panel = new AfxFormViewPanel((nint)view) { Dock = DockStyle.Fill };
         form.Controls.Add(panel);
         form.Controls.Add(form.MainMenuStrip);
         panel.BringToFront();
@@ -537,7 +552,9 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    // Status bar: one pane per indicator, the first one stretching.
+    /// <summary>
+    /// Status bar: one pane per indicator, the first one stretching.
+    /// </summary>
     internal static int CStatusBar_Create(CStatusBar* bar, CWnd* parent)
     {
         var strip = new StatusStrip();
@@ -584,7 +601,9 @@ internal unsafe partial class Module1
         }
     }
 
-    // Accessibility: the children of a window are its controls in creation order, child ids from 1.
+    /// <summary>
+    /// Accessibility: the children of a window are its controls in creation order, child ids from 1.
+    /// </summary>
     static List<Control> AfxAccChildren(CWnd* w)
     {
         var list = new List<Control>();
@@ -611,7 +630,9 @@ internal unsafe partial class Module1
 
     internal static int CWnd_get_accChildCount(CWnd* w) => AfxAccChildren(w).Count;
 
-    // Children are simple elements, not objects of their own: S_FALSE with no IDispatch.
+    /// <summary>
+    /// Children are simple elements, not objects of their own: S_FALSE with no IDispatch.
+    /// </summary>
     internal static int CWnd_get_accChild(CWnd* w, tagVARIANT varChild, IDispatch** ppdispChild)
     {
         *ppdispChild = null;
@@ -637,7 +658,9 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    // accHitTest: the child under a screen point, the window itself, or VT_EMPTY outside it.
+    /// <summary>
+    /// accHitTest: the child under a screen point, the window itself, or VT_EMPTY outside it.
+    /// </summary>
     internal static int CWnd_accNavigate(CWnd* w, int xLeft, int yTop, tagVARIANT* pvarChild)
     {
         var p = new Point(xLeft, yTop);
@@ -654,5 +677,74 @@ internal unsafe partial class Module1
         pvarChild->vt = (ushort)(inside ? 3 : 0);
         pvarChild->lVal = 0;
         return inside ? 0 : 1;
+    }
+}
+
+// The form view's window: an accessibility client reaches the view's own answers through it, as
+// MFC's accessibility proxy hands its questions to the window object.
+internal sealed class AfxFormViewPanel : Panel
+{
+    readonly nint m_view;
+    internal AfxFormViewPanel(nint view) { m_view = view; }
+    protected override AccessibleObject CreateAccessibilityInstance() => new AfxFormViewAccessible(m_view, 0);
+}
+
+// The view (child id 0) or one of its controls as a simple element (child id from 1), answered by
+// the view's get_accChildCount, get_accChild, get_accName, accLocation and accNavigate (hit test).
+internal sealed unsafe class AfxFormViewAccessible : AccessibleObject
+{
+    readonly nint m_view;
+    readonly int m_child;
+    internal AfxFormViewAccessible(nint view, int child) { m_view = view; m_child = child; }
+    CFormView* View => (CFormView*)m_view;
+    tagVARIANT Id => new tagVARIANT { vt = 3, lVal = m_child };
+
+    public override string Name
+    {
+        get
+        {
+            char* name;
+            if (Module1.CFormView_get_accName(View, Id, &name) != 0)
+                return null;
+            string s = Marshal.PtrToStringBSTR((IntPtr)name);
+            Marshal.FreeBSTR((IntPtr)name);
+            return s;
+        }
+    }
+
+    public override Rectangle Bounds
+    {
+        get
+        {
+            int x, y, cx, cy;
+            return Module1.CFormView_accLocation(View, &x, &y, &cx, &cy, Id) == 0 ? new Rectangle(x, y, cx, cy) : Rectangle.Empty;
+        }
+    }
+
+    public override int GetChildCount()
+    {
+        int count = 0;
+        if (m_child == 0)
+            Module1.CFormView_get_accChildCount(View, &count);
+        return count;
+    }
+
+    public override AccessibleObject GetChild(int index)
+    {
+        if (m_child != 0 || index < 0 || index >= GetChildCount())
+            return null;
+        IDispatch* child;
+        // S_FALSE with no object: the child is a simple element of the view.
+        Module1.CFormView_get_accChild(View, new tagVARIANT { vt = 3, lVal = index + 1 }, &child);
+        return child == null ? new AfxFormViewAccessible(m_view, index + 1) : null;
+    }
+
+    public override AccessibleObject HitTest(int x, int y)
+    {
+        if (m_child != 0)
+            return base.HitTest(x, y);
+        tagVARIANT hit;
+        Module1.CFormView_accNavigate(View, x, y, &hit);
+        return hit.vt == 0 ? null : hit.lVal == 0 ? this : GetChild(hit.lVal - 1);
     }
 }

@@ -67,7 +67,8 @@ public struct _iobuf { public int _Placeholder; }
 
 internal unsafe partial class Module1
 {
-    // ---- Arena: 8-byte size header, free list per rounded size, bump pointer otherwise.
+    // Arena: 8-byte size header, free list per rounded size, bump pointer otherwise.
+
     [DllImport("libc")] static extern IntPtr mmap(IntPtr addr, UIntPtr len, int prot, int flags, int fd, IntPtr off);
     const uint ArenaSize = 512u << 20;
     static readonly object arenaLock = new object();
@@ -127,7 +128,9 @@ internal unsafe partial class Module1
 
     internal static void* bgf(uint bytes) { return AllocateAligned(bytes); }
 
-    // Releases a block from ceo/ces/bif by its byte size: big ones came from bgf (raw block at -4).
+    /// <summary>
+    /// Releases a block from ceo/ces/bif by its byte size: big ones came from bgf (raw block at -4).
+    /// </summary>
     static void ReleaseStdBlock(void* p, uint bytes)
     {
         if (p == null) return;
@@ -138,7 +141,7 @@ internal unsafe partial class Module1
 
     internal static void memmove(void* d, void* s, uint n) { Buffer.MemoryCopy(s, d, n, n); }
 
-    // ---- C runtime
+    // C runtime
     static int* errnoSlot;
     internal static int* _errno() { return errnoSlot != null ? errnoSlot : (errnoSlot = (int*)@new(4)); }
     internal static void _invalid_parameter_noinfo() { }
@@ -182,7 +185,8 @@ internal unsafe partial class Module1
     internal static void _lock_file(uint file) { var e = FileEntry(file); if (e != null) Monitor.Enter(e); }
     internal static void _unlock_file(uint file) { var e = FileEntry(file); if (e != null) Monitor.Exit(e); }
 
-    // ---- std::string
+    // std::string
+
     internal static void bif(std.az* s, sbyte* ptr, uint count)
     {
         if (count > 0x7ffffffeu) bdu();
@@ -228,7 +232,8 @@ internal unsafe partial class Module1
         if (cap >= 16) ReleaseStdBlock((void*)*(int*)s, cap + 1);
     }
 
-    // ---- vector<CIniFile::section> (36 bytes: name string +0, vector<string> +24) and vector<string>
+    // vector<CIniFile::section> (36 bytes: name string +0, vector<string> +24) and vector<string>
+
     internal static CIniFile.section* ceg(CIniFile.section* dst, uint n, std.ej* al)
     {
         for (uint i = 0; i < n; i++)
@@ -275,7 +280,8 @@ internal unsafe partial class Module1
         v->_Myfirst = v->_Mylast = v->_Myend = 0;
     }
 
-    // ---- streams
+    // streams
+
     internal static void dbe(std.bg* b) { b->_Gnext--; }
     internal static void dbg(std.bg* b, sbyte* first, sbyte* next, sbyte* last) { b->_Gfirst = (int)first; b->_Gnext = (int)next; b->_Gend = (int)last; }
     internal static sbyte* dbi(std.bg* b) { return (sbyte*)b->_Gend; }
@@ -322,7 +328,7 @@ internal unsafe partial class Module1
     internal static void buk(int p, uint n) { ZeroBytes((byte*)p, n * 8); }
     internal static void czd(int p) { delete((void*)p); }
 
-    // ---- ATL strings: arena address of a NUL-terminated ANSI buffer, 0 = "".
+    // ATL strings: arena address of a NUL-terminated ANSI buffer, 0 = "".
     static sbyte* emptyText;
 
     static int CopyText(sbyte* s)

@@ -10,13 +10,13 @@ public unsafe struct _RTL_CRITICAL_SECTION { public fixed int _Fields[6]; }
 public struct tagVARIANT { public ushort vt; public ushort wReserved1; public ushort wReserved2; public ushort wReserved3; public int lVal; public int _Pad; }
 public struct IDispatch { public int vtbl; }
 public struct tagCREATESTRUCTA { public int lpCreateParams, hInstance, hMenu, hwndParent, cy, cx, y, x, style, lpszName, lpszClass; public uint dwExStyle; }
-// DCB: only the fields SetCommState records are named.
+// DCB: only the fields SetCommState applies are named.
 public unsafe struct _DCB { public uint DCBlength; public uint BaudRate; public uint fFlags; public ushort wReserved, XonLim, XoffLim; public byte ByteSize, Parity, StopBits; public fixed byte _Rest[9]; }
 
 // Kernel state: one handle table (index 0 unused, freed slots reused) and libc entry points.
 internal static unsafe class Win32Kernel
 {
-    internal sealed class Dev { public int fd; public string path; public bool excl; public volatile uint mask; public volatile bool closed; public byte[] dcb; public readonly List<byte> received = new List<byte>(); }
+    internal sealed class Dev { public int fd; public string path; public bool excl; public volatile uint mask; public volatile bool closed; public readonly List<byte> received = new List<byte>(); }
     internal sealed class Map { public int fd; public string created; }
     internal sealed class Mtx { }
     internal struct PollFd { public int fd; public short events, revents; }
@@ -46,6 +46,13 @@ internal static unsafe class Win32Kernel
     [DllImport("libc", SetLastError = true)] internal static extern long lseek(int fd, long off, int whence);
     [DllImport("libc", SetLastError = true)] internal static extern void* mmap(void* addr, nint len, int prot, int flags, int fd, long off);
     [DllImport("libc", SetLastError = true)] internal static extern int munmap(void* addr, nint len);
+    // struct termios: four flag words (c_cflag the third), line, 32 control chars, two speeds.
+    internal const int TermiosSize = 60;
+    [DllImport("libc", SetLastError = true)] internal static extern int tcgetattr(int fd, byte* termios);
+    [DllImport("libc", SetLastError = true)] internal static extern int tcsetattr(int fd, int action, byte* termios);
+    [DllImport("libc")] internal static extern uint cfgetospeed(byte* termios);
+    [DllImport("libc")] internal static extern int cfsetispeed(byte* termios, uint speed);
+    [DllImport("libc")] internal static extern int cfsetospeed(byte* termios, uint speed);
     [DllImport("libc", SetLastError = true)] internal static extern int msync(void* addr, nint len, int flags);
 }
 
@@ -74,7 +81,9 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    // Serial ports: "COMn" / "\\.\COMn" -> $COMn or /dev/ttyS<n-1>; other names are paths.
+    /// <summary>
+    /// Serial ports: "COMn" / "\\.\COMn" -> $COMn or /dev/ttyS<n-1>; other names are paths.
+    /// </summary>
     static void* CreateFileA(sbyte* name, uint access, uint share, int security, uint disposition, uint flags, int template)
     {
         string s = new string(name), path = s;
@@ -92,18 +101,37 @@ internal unsafe partial class Module1
     }
 
     static int SetupComm(void* h, uint inQueue, uint outQueue) => Win32Kernel.Get(h) is Win32Kernel.Dev ? 1 : Win32Kernel.Fail(6);
+    // The device's termios settings: speed, CSIZE (0x30), CSTOPB (0x40), PARENB (0x100), PARODD (0x200), CMSPAR.
+    static readonly uint[] s_bauds = { 300, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200 };
+    static readonly uint[] s_speeds = { 7, 9, 11, 12, 13, 14, 15, 0x1001, 0x1002 };
+    static readonly uint[] s_parities = { 0, 0x300, 0x100, 0x40000300, 0x40000100 };
     static int GetCommState(void* h, _DCB* dcb)
     {
         if (!(Win32Kernel.Get(h) is Win32Kernel.Dev d)) return Win32Kernel.Fail(6);
-        if (d.dcb == null) { *dcb = default; dcb->DCBlength = (uint)sizeof(_DCB); dcb->BaudRate = 9600; dcb->fFlags = 1; dcb->ByteSize = 8; }
-        else Marshal.Copy(d.dcb, 0, (IntPtr)dcb, d.dcb.Length);
+        var t = stackalloc byte[Win32Kernel.TermiosSize];
+        if (Win32Kernel.tcgetattr(d.fd, t) < 0) return Win32Kernel.Fail(1);
+        uint cflag = ((uint*)t)[2];
+        int speed = Array.IndexOf(s_speeds, Win32Kernel.cfgetospeed(t));
+        *dcb = default; dcb->DCBlength = (uint)sizeof(_DCB); dcb->fFlags = 1;
+        dcb->BaudRate = speed >= 0 ? s_bauds[speed] : 0;
+        dcb->ByteSize = (byte)(5 + ((cflag & 0x30) >> 4));
+        dcb->Parity = (byte)Math.Max(0, Array.IndexOf(s_parities, cflag & 0x40000300));
+        dcb->StopBits = (byte)((cflag & 0x40) != 0 ? 2 : 0);
         return 1;
     }
     static int SetCommState(void* h, _DCB* dcb)
     {
         if (!(Win32Kernel.Get(h) is Win32Kernel.Dev d)) return Win32Kernel.Fail(6);
-        var b = new byte[sizeof(_DCB)]; Marshal.Copy((IntPtr)dcb, b, 0, b.Length); d.dcb = b;
-        return 1;
+        int speed = Array.IndexOf(s_bauds, dcb->BaudRate);
+        // 1.5 stop bits, 128000 baud and the like have no termios form.
+        if (speed < 0 || dcb->ByteSize < 5 || dcb->ByteSize > 8 || dcb->Parity >= s_parities.Length || dcb->StopBits == 1 || dcb->StopBits > 2)
+            return Win32Kernel.Fail(87);
+        var t = stackalloc byte[Win32Kernel.TermiosSize];
+        if (Win32Kernel.tcgetattr(d.fd, t) < 0) return Win32Kernel.Fail(1);
+        ((uint*)t)[2] = ((uint*)t)[2] & ~0x40000370u | (uint)(dcb->ByteSize - 5) << 4 | (dcb->StopBits == 2 ? 0x40u : 0) | s_parities[dcb->Parity];
+        Win32Kernel.cfsetispeed(t, s_speeds[speed]);
+        Win32Kernel.cfsetospeed(t, s_speeds[speed]);
+        return Win32Kernel.tcsetattr(d.fd, 0, t) == 0 ? 1 : Win32Kernel.Fail(87); // TCSANOW
     }
     static int SetCommMask(void* h, uint mask)
     {
@@ -137,7 +165,9 @@ internal unsafe partial class Module1
             Thread.Sleep(100); // HUP/ERR without data: a pty writer between lines
         }
     }
-    // Returns what is there now (ReadIntervalTimeout = MAXDWORD behaviour).
+    /// <summary>
+    /// Returns what is there now (ReadIntervalTimeout = MAXDWORD behaviour).
+    /// </summary>
     static int ReadFile(void* h, void* buf, uint n, uint* read, void* overlapped)
     {
         if (read != null) *read = 0;
@@ -155,7 +185,9 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    // Named mappings are files in /dev/shm, so another process maps the same bytes.
+    /// <summary>
+    /// Named mappings are files in /dev/shm, so another process maps the same bytes.
+    /// </summary>
     static void* CreateFileMappingA(void* file, void* security, uint protect, uint sizeHigh, uint sizeLow, sbyte* name)
     {
         if (file != (void*)-1 || name == null) { SetLastError(87); return null; }
@@ -176,7 +208,9 @@ internal unsafe partial class Module1
         SetLastError(0);
         return Win32Kernel.Add(new Win32Kernel.Map { fd = fd });
     }
-    // Views go at low hint addresses: the program keeps pointers in 32-bit ints.
+    /// <summary>
+    /// Views go at low hint addresses: the program keeps pointers in 32-bit ints.
+    /// </summary>
     static void* MapViewOfFile(void* mapping, uint access, uint offHigh, uint offLow, uint bytes)
     {
         if (!(Win32Kernel.Get(mapping) is Win32Kernel.Map m)) { SetLastError(6); return null; }
@@ -216,7 +250,9 @@ internal unsafe partial class Module1
         return Win32Kernel.msync((void*)start, (nint)(end - start), 4) == 0 ? 1 : Win32Kernel.Fail(33); // MS_SYNC
     }
 
-    // No InitializeCriticalSection call exists: one Monitor object per address, made on first use.
+    /// <summary>
+    /// No InitializeCriticalSection call exists: one Monitor object per address, made on first use.
+    /// </summary>
     static object Section(_RTL_CRITICAL_SECTION* cs)
     {
         lock (Win32Kernel.Sections)
@@ -228,7 +264,9 @@ internal unsafe partial class Module1
     static void EnterCriticalSection(_RTL_CRITICAL_SECTION* cs) => Monitor.Enter(Section(cs));
     static void LeaveCriticalSection(_RTL_CRITICAL_SECTION* cs) => Monitor.Exit(Section(cs));
 
-    // Mutexes are Monitor objects (recursive, thread-owned); the program makes only unnamed ones.
+    /// <summary>
+    /// Mutexes are Monitor objects (recursive, thread-owned); the program makes only unnamed ones.
+    /// </summary>
     static void* CreateMutexA(void* security, int initialOwner, sbyte* name)
     {
         var m = new Win32Kernel.Mtx();

@@ -56,6 +56,8 @@ static unsafe class Example
                     (CTextMessageProvider*)Module1.@new((uint)sizeof(CTextMessageProvider)));
                 Module1.CSQLiteDataProvider_DataProviderSetDataBaseFileName(p, a[1]);
                 Console.WriteLine("available=" + Module1.CSQLiteDataProvider_DataProviderIsDataBaseFileAvailable(p));
+                bool open = Module1.CSQLiteDataProvider_DataProviderOpenDataBase(p);
+                Console.WriteLine("open=" + open + (open ? "" : " error=" + Module1.ErrorDescription_GetTarget((GcRoot*)p)));
                 try
                 {
                     DataTable t = Module1.CSQLiteDataProvider_DataProviderOpenAndQueryDataBase(p, a[2]);

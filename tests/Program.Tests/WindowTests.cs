@@ -20,6 +20,7 @@ public unsafe class WindowTests
         Ui(() =>
         {
             Assert.True(Main.Visible);
+            Assert.Equal((true, false, FormBorderStyle.Sizable), (Main.MinimizeBox, Main.MaximizeBox, Main.FormBorderStyle));
             Assert.Equal(new[] { "&File", "&Options", "&Help" }, Main.MainMenuStrip.Items.Cast<ToolStripItem>().Select(i => i.Text));
             var view = WeatherView;
             foreach (var (id, _, _) in Module1.AfxLoadTemplate(Module1.IDD_AXWEATHERSTATION_FORM))
@@ -31,6 +32,21 @@ public unsafe class WindowTests
         });
         // The port named by COM1 does not exist: the message bar says so and the program runs on.
         Until(() => Item(WeatherView->m_hWnd, 1023).Text.StartsWith("COM1: no such device"));
+    }
+
+    [Fact]
+    public void FormViewAnswersAnAccessibilityClient()
+    {
+        Ui(() =>
+        {
+            var acc = Module1.AfxControl(WeatherView->m_hWnd).AccessibilityObject;
+            Assert.Equal(Module1.AfxLoadTemplate(Module1.IDD_AXWEATHERSTATION_FORM).Count(), acc.GetChildCount());
+            var offset = Enumerable.Range(0, acc.GetChildCount()).Select(acc.GetChild).Single(c => c.Name == "Offset");
+            var box = offset.Bounds;
+            Assert.Equal(Item(WeatherView->m_hWnd, 1505).RectangleToScreen(Item(WeatherView->m_hWnd, 1505).ClientRectangle), box);
+            Assert.Equal("Offset", acc.HitTest(box.X + box.Width / 2, box.Y + box.Height / 2).Name);
+            Assert.Null(acc.HitTest(-10000, -10000));
+        });
     }
 
     [Fact]
@@ -112,6 +128,14 @@ public unsafe class WindowTests
         return dir;
     }
 
+    static string Stty(string port, string args)
+    {
+        var p = Process.Start(new ProcessStartInfo("stty", $"-F {port} {args}") { RedirectStandardOutput = true, UseShellExecute = false });
+        string output = p.StandardOutput.ReadToEnd();
+        p.WaitForExit();
+        return output;
+    }
+
     [Fact]
     public void SerialThreadReadsTheWeatherStationIntoTheDocument()
     {
@@ -123,6 +147,7 @@ public unsafe class WindowTests
         {
             for (int i = 0; i < 50 && !File.Exists(dir + "/port"); i++)
                 Thread.Sleep(100);
+            Stty(dir + "/port", "9600");
             Ui(() =>
             {
                 Module1.CReadWeatherStationSerialPortThread_Stop(thread, 10000);
@@ -141,6 +166,12 @@ public unsafe class WindowTests
                 Assert.True(Module1.AfxControl(((CWnd*)WeatherView->m_pDataReceivedIndicator)->m_hWnd).Enabled);
                 Module1.SendMessageA(WeatherView->m_hWnd, Module1.WM_TIMER, 1150, 0);
                 Assert.Equal("2026-12-13 12:35:19", Item(WeatherView->m_hWnd, 1031).Text);
+                // The view's options (4800, 8, None, 1) reached the device; a rate termios lacks is refused.
+                var serial = (CSerial*)&thread->m_Serial;
+                Assert.Equal(87, Module1.CSerial_Setup(serial, CSerial.EBaudrate.EBaud128000, CSerial.EDataBits.eData7, 2, 2));
+                var settings = Stty(dir + "/port", "-a").Split(' ', ';', '\n');
+                foreach (var setting in new[] { "4800", "cs8", "-parenb", "-cstopb" })
+                    Assert.Contains(setting, settings);
                 var watch = Stopwatch.StartNew();
                 Module1.CReadWeatherStationSerialPortThread_Stop(thread, 10000);
                 Assert.True(watch.Elapsed.TotalSeconds < 10);
