@@ -697,14 +697,14 @@ internal sealed unsafe class AfxFormViewAccessible : AccessibleObject
     readonly int m_child;
     internal AfxFormViewAccessible(nint view, int child) { m_view = view; m_child = child; }
     CFormView* View => (CFormView*)m_view;
-    tagVARIANT Id => new tagVARIANT { vt = 3, lVal = m_child };
+    static tagVARIANT Id(int child) => new tagVARIANT { vt = 3, lVal = child };
 
     public override string Name
     {
         get
         {
             char* name;
-            if (Module1.CFormView_get_accName(View, Id, &name) != 0)
+            if (Module1.CFormView_get_accName(View, Id(m_child), &name) != 0)
                 return null;
             string s = Marshal.PtrToStringBSTR((IntPtr)name);
             Marshal.FreeBSTR((IntPtr)name);
@@ -717,7 +717,7 @@ internal sealed unsafe class AfxFormViewAccessible : AccessibleObject
         get
         {
             int x, y, cx, cy;
-            return Module1.CFormView_accLocation(View, &x, &y, &cx, &cy, Id) == 0 ? new Rectangle(x, y, cx, cy) : Rectangle.Empty;
+            return Module1.CFormView_accLocation(View, &x, &y, &cx, &cy, Id(m_child)) == 0 ? new Rectangle(x, y, cx, cy) : Rectangle.Empty;
         }
     }
 
@@ -735,7 +735,7 @@ internal sealed unsafe class AfxFormViewAccessible : AccessibleObject
             return null;
         IDispatch* child;
         // S_FALSE with no object: the child is a simple element of the view.
-        Module1.CFormView_get_accChild(View, new tagVARIANT { vt = 3, lVal = index + 1 }, &child);
+        Module1.CFormView_get_accChild(View, Id(index + 1), &child);
         return child == null ? new AfxFormViewAccessible(m_view, index + 1) : null;
     }
 
