@@ -69,13 +69,14 @@ internal partial class Module1
         if (mapping == 0u) {
             *(int*)((nint)b + 40) = (int)GetLastError();
         } else {
-            // 983071 is FILE_MAP_ALL_ACCESS. A length of +20 bytes maps exactly the shared block
-            // size and not the whole mapping.
-            view = MapViewOfFile((void*)mapping, 983071u, 0u, 0u, (uint)(*(int*)((nint)b + 20)));
+            // FILE_MAP_ALL_ACCESS (983071), or FILE_MAP_READ (4) on read-only pages. A length of +20
+            // bytes maps exactly the shared block size and not the whole mapping.
+            view = MapViewOfFile((void*)mapping, protection == 2 ? 4u : 983071u, 0u, 0u, (uint)(*(int*)((nint)b + 20)));
             *(int*)((nint)b + 16) = (int)(nint)view;
             if (view == null) {
                 *(int*)((nint)b + 40) = (int)GetLastError();
                 CloseHandle((void*)(nint)(*(int*)((nint)b + 12)));
+                *(int*)((nint)b + 12) = -1;
             } else {
                 *(int*)((nint)b + 36) = 1;
             }
@@ -94,7 +95,8 @@ internal partial class Module1
         *(int*)((nint)b + 24) = bReadOnly;
         int access;
         if (bReadOnly != 1) {
-            // FILE_MAP_ALL_ACCESS (983071) for a writer, or FILE_MAP_READ (4) for a reader.
+            // FILE_MAP_ALL_ACCESS (983071) for a writer, or FILE_MAP_READ (4) for a reader; the
+            // view takes the same access.
             access = 983071;
         } else {
             access = 4;
@@ -107,11 +109,12 @@ internal partial class Module1
         if (mapping == null) {
             *(int*)((nint)b + 40) = (int)GetLastError();
         } else {
-            void* view = MapViewOfFile(mapping, 983071u, 0u, 0u, (uint)(*(int*)((nint)b + 20)));
+            void* view = MapViewOfFile(mapping, (uint)access, 0u, 0u, (uint)(*(int*)((nint)b + 20)));
             *(int*)((nint)b + 16) = (int)(nint)view;
             if (view == null) {
                 *(int*)((nint)b + 40) = (int)GetLastError();
                 CloseHandle((void*)(nint)(*(int*)((nint)b + 12)));
+                *(int*)((nint)b + 12) = -1;
             } else {
                 *(int*)((nint)b + 36) = 1;
             }

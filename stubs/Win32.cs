@@ -17,7 +17,7 @@ public unsafe struct _DCB { public uint DCBlength; public uint BaudRate; public 
 internal static unsafe class Win32Kernel
 {
     internal sealed class Dev { public int fd; public string path; public bool excl; public volatile uint mask; public volatile bool closed; public readonly List<byte> received = new List<byte>(); }
-    internal sealed class Map { public int fd; public string created; }
+    internal sealed class Map { public int fd; public string created; public bool write; }
     internal sealed class Mtx { }
     internal struct PollFd { public int fd; public short events, revents; }
     internal static readonly List<object> T = new List<object> { null };
@@ -196,17 +196,17 @@ internal unsafe partial class Module1
         if (fd >= 0)
         {
             if (Win32Kernel.ftruncate(fd, (long)sizeHigh << 32 | sizeLow) < 0) { Win32Kernel.close(fd); SetLastError(8); return null; }
-            var hNew = Win32Kernel.Add(new Win32Kernel.Map { fd = fd, created = path }); SetLastError(0); return hNew;
+            var hNew = Win32Kernel.Add(new Win32Kernel.Map { fd = fd, created = path, write = protect != 2 }); SetLastError(0); return hNew;
         }
         if (Win32Kernel.Errno != 17 || (fd = Win32Kernel.open(path, 2, 0)) < 0) { SetLastError(5); return null; }
-        var h = Win32Kernel.Add(new Win32Kernel.Map { fd = fd }); SetLastError(183); return h;
+        var h = Win32Kernel.Add(new Win32Kernel.Map { fd = fd, write = protect != 2 }); SetLastError(183); return h;
     }
     static void* OpenFileMappingA(uint access, int inherit, sbyte* name)
     {
         int fd = name == null ? -1 : Win32Kernel.open(Win32Kernel.ShmPath(name), 2, 0);
         if (fd < 0) { SetLastError(2); return null; }
         SetLastError(0);
-        return Win32Kernel.Add(new Win32Kernel.Map { fd = fd });
+        return Win32Kernel.Add(new Win32Kernel.Map { fd = fd, write = (access & 2) != 0 });
     }
     /// <summary>
     /// Views go at low hint addresses: the program keeps pointers in 32-bit ints.
@@ -216,6 +216,9 @@ internal unsafe partial class Module1
         if (!(Win32Kernel.Get(mapping) is Win32Kernel.Map m)) { SetLastError(6); return null; }
         long off = (long)offHigh << 32 | offLow, size = bytes != 0 ? bytes : Win32Kernel.lseek(m.fd, 0, 2) - off;
         if (size <= 0) { SetLastError(87); return null; }
+        // A PAGE_READONLY mapping or a FILE_MAP_READ handle gives no writable view, and no view
+        // reaches past the mapping's size.
+        if ((access & 2) != 0 && !m.write || off + size > Win32Kernel.lseek(m.fd, 0, 2)) { SetLastError(5); return null; }
         lock (Win32Kernel.Views)
         {
             void* v = (void*)-1;

@@ -11,7 +11,7 @@ public unsafe class LibraryTests
     static ATL.ay* A(string s) { var a = New<ATL.ay>(); M.cyn(a, s); return a; }
     static sbyte* C(string s) => M.cyq((ATL.bi*)A(s));
     static string T(void* p) => new string(M.cyq((ATL.bi*)p));
-    static CSharedMemory* Shm(string name) => M.CSharedMemory_startgenericbuilt(New<CSharedMemory>(), A(name), 64);
+    static CSharedMemory* Shm(string name, int size = 64) => M.CSharedMemory_startgenericbuilt(New<CSharedMemory>(), A(name), size);
 
     [Fact]
     public void SharedMemoryCreateOpenClose()
@@ -31,7 +31,20 @@ public unsafe class LibraryTests
             M.bvt(c, 0);
             Assert.Equal((1, 1), (M.bvx(c), M.bvy(c)));
             Assert.Equal(42, ((byte*)c->m_pView)[0]);
-            foreach (var s in new[] { a, b, c })
+            // Read-only attach and read-only create map a readable view.
+            var e = Shm(name);
+            M.bvu(e, 1);
+            Assert.Equal((1, 42), (M.bvy(e), ((byte*)e->m_pView)[0]));
+            var f = Shm(name);
+            M.bvt(f, 1);
+            Assert.Equal((1, 1, 42), (M.bvy(f), M.bvx(f), ((byte*)f->m_pView)[0]));
+            // A view past the block's size fails, and the handle it closed is not kept.
+            var g = Shm(name, 128);
+            M.bvu(g, 0);
+            Assert.Equal((0, 5, -1), (M.bvy(g), g->m_dwLastError, g->m_hMapping));
+            M.bvt(g, 0);
+            Assert.Equal((0, 5, -1), (M.bvy(g), g->m_dwLastError, g->m_hMapping));
+            foreach (var s in new[] { a, b, c, e, f, g })
             {
                 M.bvv(s);
                 Assert.Equal((-1, 0), (s->m_hMapping, s->m_pView));
