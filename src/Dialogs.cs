@@ -2,7 +2,7 @@ internal unsafe partial class Module1
 {
     static int s_vtblArchiveDlg, s_vtblSetupDlg, s_vtblFilesDlg, s_mapArchiveDlg, s_mapSetupDlg;
 
-    internal static CArchiveTransmissionDlg* CArchiveTransmissionDlg_startgenericbuilt(CArchiveTransmissionDlg* objptr, CAXWeatherStationDoc* pDoc)
+    internal static CArchiveTransmissionDlg* CArchiveTransmissionDlg_Construct(CArchiveTransmissionDlg* objptr, CAXWeatherStationDoc* pDoc)
     {
         if (s_vtblArchiveDlg == 0)
             s_vtblArchiveDlg = AfxVtbl((nint)(delegate*<CArchiveTransmissionDlg*, AFX_MSGMAP*>)&ArchiveTransmissionDlg_GetMessageMap,
@@ -28,9 +28,9 @@ internal unsafe partial class Module1
         var doc = (CAXWeatherStationDoc*)objptr->m_pDoc;
         objptr->m_bArchiveObservationsEnabled = CAXWeatherStationDoc_GetArchiveObservationsEnabled(doc);
         objptr->m_bTransmitObservationsEnabled = CAXWeatherStationDoc_GetTransmitObservationsEnabled(doc);
-        cyn((ATL.ay*)&objptr->m_sTransmissionQueueDirectory, (ATL.ay*)((nint)AfxGetApp() + 244));
-        cyn((ATL.ay*)&objptr->m_sArchivedObservationsDirectory, (ATL.ay*)&doc->m_sArchivedObservationsDirectory);
-        cyn((ATL.ay*)&objptr->m_sTransmissionLogDirectory, (ATL.ay*)&((CAmverSeasDoc*)doc)->m_sTransmissionLogDirectory);
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sTransmissionQueueDirectory, (ATL.CStringT*)((nint)AfxGetApp() + 244));
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sArchivedObservationsDirectory, (ATL.CStringT*)&doc->m_sArchivedObservationsDirectory);
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sTransmissionLogDirectory, (ATL.CStringT*)&((CAmverSeasDoc*)doc)->m_sTransmissionLogDirectory);
         CWnd_UpdateData((CWnd*)objptr, 0);
         CArchiveTransmissionDlg_EnableControls(objptr);
         CArchiveTransmissionDlg_DisplayTransmitObservationStatusToOperator(objptr);
@@ -62,21 +62,21 @@ internal unsafe partial class Module1
     /// <summary>
     /// Browses for a folder, starting at the current one; the chosen folder becomes the new one.
     /// </summary>
-    internal static bool CArchiveTransmissionDlg_BrowseDirectory(CArchiveTransmissionDlg* objptr, ATL.CString* sDirectory, ATL.ay* sTarget)
+    internal static bool CArchiveTransmissionDlg_BrowseDirectory(CArchiveTransmissionDlg* objptr, ATL.CString* sDirectory, ATL.CStringT* sTarget)
     {
         var info = (CBrowseFolder*)@new((uint)sizeof(CBrowseFolder));
         CString_operator_assign(&info->m_sInitialPath, sDirectory);
-        BROWSEINFOA bi = default;
-        bi.hwndOwner = (int)objptr->_Base.m_hWnd;
-        bi.ulFlags = 0x41;
-        bi.lpfn = (nint)(delegate*<HWND__*, uint, int, int, int>)&BrowseFolderCallback;
-        bi.lParam = (int)info;
-        sbyte* path = SHBrowseForFolderA(&bi);
-        czh((ATL.bi*)&info->m_sInitialPath);
+        BROWSEINFOA CSimpleStringT = default;
+        CSimpleStringT.hwndOwner = (int)objptr->_Base.m_hWnd;
+        CSimpleStringT.ulFlags = 0x41;
+        CSimpleStringT.lpfn = (nint)(delegate*<HWND__*, uint, int, int, int>)&BrowseFolderCallback;
+        CSimpleStringT.lParam = (int)info;
+        sbyte* path = SHBrowseForFolderA(&CSimpleStringT);
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)&info->m_sInitialPath);
         delete(info);
         if (path == null)
             return false;
-        cyn(sTarget, new string(path));
+        CStringT_operator_assign(sTarget, new string(path));
         delete(path);
         CString_operator_assign(sDirectory, (ATL.CString*)sTarget);
         CWnd_UpdateData((CWnd*)objptr, 0);
@@ -84,21 +84,21 @@ internal unsafe partial class Module1
     }
 
     internal static void CArchiveTransmissionDlg_OnTransmissionQueueDirectoryDetails(CArchiveTransmissionDlg* objptr) =>
-        CArchiveTransmissionDlg_BrowseDirectory(objptr, &objptr->m_sTransmissionQueueDirectory, (ATL.ay*)((nint)AfxGetApp() + 244));
+        CArchiveTransmissionDlg_BrowseDirectory(objptr, &objptr->m_sTransmissionQueueDirectory, (ATL.CStringT*)((nint)AfxGetApp() + 244));
 
     internal static void CArchiveTransmissionDlg_OnArchivedObservationsDirectoryDetails(CArchiveTransmissionDlg* objptr) =>
         CArchiveTransmissionDlg_BrowseDirectory(objptr, &objptr->m_sArchivedObservationsDirectory,
-            (ATL.ay*)&((CAXWeatherStationDoc*)objptr->m_pDoc)->m_sArchivedObservationsDirectory);
+            (ATL.CStringT*)&((CAXWeatherStationDoc*)objptr->m_pDoc)->m_sArchivedObservationsDirectory);
 
     internal static void CArchiveTransmissionDlg_OnTransmissionLogDirectoryDetails(CArchiveTransmissionDlg* objptr) =>
         CArchiveTransmissionDlg_BrowseDirectory(objptr, &objptr->m_sTransmissionLogDirectory,
-            (ATL.ay*)&((CAmverSeasDoc*)objptr->m_pDoc)->m_sTransmissionLogDirectory);
+            (ATL.CStringT*)&((CAmverSeasDoc*)objptr->m_pDoc)->m_sTransmissionLogDirectory);
 
     /// <summary>
     /// Setup data source dialog: six tabs, one for each of the view's data source boxes
     /// (WSC, PLB, WMO, WXT, PTU300, wind speed and direction); the active tab is the view's source.
     /// </summary>
-    internal static CSetupDataSourceDlg* CSetupDataSourceDlg_startgenericbuilt(CSetupDataSourceDlg* objptr, CAXWeatherStationView* pView)
+    internal static CSetupDataSourceDlg* CSetupDataSourceDlg_Construct(CSetupDataSourceDlg* objptr, CAXWeatherStationView* pView)
     {
         if (s_vtblSetupDlg == 0)
             s_vtblSetupDlg = AfxVtbl((nint)(delegate*<CSetupDataSourceDlg*, AFX_MSGMAP*>)&CSetupDataSourceDlg_GetMessageMap,
@@ -158,7 +158,7 @@ internal unsafe partial class Module1
 
     internal static void CSetupDataSourceDlg_BeforeDialogIsActivated(CSetupDataSourceDlg* objptr) => CSetupDataSourceDlg_InitialiseControls(objptr);
 
-    internal static CFilesLocationDlg* CFilesLocationDlg_startgenericbuilt(CFilesLocationDlg* objptr)
+    internal static CFilesLocationDlg* CFilesLocationDlg_Construct(CFilesLocationDlg* objptr)
     {
         if (s_vtblFilesDlg == 0)
             s_vtblFilesDlg = AfxVtbl((nint)(delegate*<void*, AFX_MSGMAP*>)&CCmdTarget_GetMessageMap,

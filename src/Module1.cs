@@ -38,55 +38,55 @@ internal partial class Module1
 
     internal static unsafe void RegisterExitCleanup()
     {
-        _atexit_m((delegate*<void>)(&bdm));
+        _atexit_m((delegate*<void>)(&CAXWeatherStationApp_Destroy));
     }
 
     internal static unsafe CShip* CopyShip(CShip* b, CShip* A_0)
     {
-        cyn((ay*)((nint)b + 12), (ay*)((nint)A_0 + 12));
-        cyn((ay*)((nint)b + 16), (ay*)((nint)A_0 + 16));
+        CStringT_operator_assign((CStringT*)((nint)b + 12), (CStringT*)((nint)A_0 + 12));
+        CStringT_operator_assign((CStringT*)((nint)b + 16), (CStringT*)((nint)A_0 + 16));
         *(int*)((nint)b + 20) = *(int*)((nint)A_0 + 20);
-        cyn((ay*)((nint)b + 24), (ay*)((nint)A_0 + 24));
-        cyn((ay*)((nint)b + 28), (ay*)((nint)A_0 + 28));
-        cyn((ay*)((nint)b + 32), (ay*)((nint)A_0 + 32));
-        cyn((ay*)((nint)b + 36), (ay*)((nint)A_0 + 36));
-        cyn((ay*)((nint)b + 40), (ay*)((nint)A_0 + 40));
-        cyn((ay*)((nint)b + 44), (ay*)((nint)A_0 + 44));
-        cyn((ay*)((nint)b + 48), (ay*)((nint)A_0 + 48));
-        cyn((ay*)((nint)b + 52), (ay*)((nint)A_0 + 52));
-        cyn((ay*)((nint)b + 56), (ay*)((nint)A_0 + 56));
-        cyn((ay*)((nint)b + 60), (ay*)((nint)A_0 + 60));
-        cyn((ay*)((nint)b + 64), (ay*)((nint)A_0 + 64));
-        cyn((ay*)((nint)b + 68), (ay*)((nint)A_0 + 68));
-        cyn((ay*)((nint)b + 72), (ay*)((nint)A_0 + 72));
-        cyn((ay*)((nint)b + 76), (ay*)((nint)A_0 + 76));
-        cyn((ay*)((nint)b + 80), (ay*)((nint)A_0 + 80));
-        cyn((ay*)((nint)b + 84), (ay*)((nint)A_0 + 84));
+        CStringT_operator_assign((CStringT*)((nint)b + 24), (CStringT*)((nint)A_0 + 24));
+        CStringT_operator_assign((CStringT*)((nint)b + 28), (CStringT*)((nint)A_0 + 28));
+        CStringT_operator_assign((CStringT*)((nint)b + 32), (CStringT*)((nint)A_0 + 32));
+        CStringT_operator_assign((CStringT*)((nint)b + 36), (CStringT*)((nint)A_0 + 36));
+        CStringT_operator_assign((CStringT*)((nint)b + 40), (CStringT*)((nint)A_0 + 40));
+        CStringT_operator_assign((CStringT*)((nint)b + 44), (CStringT*)((nint)A_0 + 44));
+        CStringT_operator_assign((CStringT*)((nint)b + 48), (CStringT*)((nint)A_0 + 48));
+        CStringT_operator_assign((CStringT*)((nint)b + 52), (CStringT*)((nint)A_0 + 52));
+        CStringT_operator_assign((CStringT*)((nint)b + 56), (CStringT*)((nint)A_0 + 56));
+        CStringT_operator_assign((CStringT*)((nint)b + 60), (CStringT*)((nint)A_0 + 60));
+        CStringT_operator_assign((CStringT*)((nint)b + 64), (CStringT*)((nint)A_0 + 64));
+        CStringT_operator_assign((CStringT*)((nint)b + 68), (CStringT*)((nint)A_0 + 68));
+        CStringT_operator_assign((CStringT*)((nint)b + 72), (CStringT*)((nint)A_0 + 72));
+        CStringT_operator_assign((CStringT*)((nint)b + 76), (CStringT*)((nint)A_0 + 76));
+        CStringT_operator_assign((CStringT*)((nint)b + 80), (CStringT*)((nint)A_0 + 80));
+        CStringT_operator_assign((CStringT*)((nint)b + 84), (CStringT*)((nint)A_0 + 84));
         return b;
     }
 
     internal static unsafe CPerson* CopyPerson(CPerson* b, CPerson* A_0)
     {
-        cyn((ay*)((nint)b + 12), (ay*)((nint)A_0 + 12));
-        cyn((ay*)((nint)b + 16), (ay*)((nint)A_0 + 16));
-        cyn((ay*)((nint)b + 20), (ay*)((nint)A_0 + 20));
-        cyn((ay*)((nint)b + 24), (ay*)((nint)A_0 + 24));
+        CStringT_operator_assign((CStringT*)((nint)b + 12), (CStringT*)((nint)A_0 + 12));
+        CStringT_operator_assign((CStringT*)((nint)b + 16), (CStringT*)((nint)A_0 + 16));
+        CStringT_operator_assign((CStringT*)((nint)b + 20), (CStringT*)((nint)A_0 + 20));
+        CStringT_operator_assign((CStringT*)((nint)b + 24), (CStringT*)((nint)A_0 + 24));
         return b;
     }
 
-    internal static unsafe void SetCruiseLine(CAdminInfo* b, ay* sCruiseLine)
+    internal static unsafe void SetCruiseLine(CAdminInfo* b, CStringT* sCruiseLine)
     {
-        cyn((ay*)((nint)b + 128), sCruiseLine);
+        CStringT_operator_assign((CStringT*)((nint)b + 128), sCruiseLine);
     }
 
-    internal static unsafe void SetCruiseName(CAdminInfo* b, ay* sCruiseName)
+    internal static unsafe void SetCruiseName(CAdminInfo* b, CStringT* sCruiseName)
     {
-        cyn((ay*)((nint)b + 132), sCruiseName);
+        CStringT_operator_assign((CStringT*)((nint)b + 132), sCruiseName);
     }
 
-    internal static unsafe void SetTransectNumber(CAdminInfo* b, ay* sTransectNumber)
+    internal static unsafe void SetTransectNumber(CAdminInfo* b, CStringT* sTransectNumber)
     {
-        cyn((ay*)((nint)b + 152), sTransectNumber);
+        CStringT_operator_assign((CStringT*)((nint)b + 152), sTransectNumber);
     }
 
     internal static unsafe void SetNurse(CAdminInfo* b, int* bNurse)
@@ -119,7 +119,7 @@ internal partial class Module1
         *(int*)((nint)b + 176) = *bMAREP;
     }
 
-    internal static unsafe void ReleaseStringStorage(bk* b)
+    internal static unsafe void ReleaseStringStorage(_String_alloc* b)
     {
     }
 
@@ -127,18 +127,18 @@ internal partial class Module1
     /// This is an empty string in the inline buffer: length 0, capacity 15 (one byte is reserved
     /// for the terminator), and a zero first byte.
     /// </summary>
-    internal static unsafe void InitEmptyString(az* b)
+    internal static unsafe void InitEmptyString(basic_string* b)
     {
         *(int*)((nint)b + 16) = 0;
         *(int*)((nint)b + 20) = 15;
         *(sbyte*)b = 0;
     }
 
-    internal static unsafe void ReleaseStringBuffer(bl._Bxty* b)
+    internal static unsafe void ReleaseStringBuffer(_String_val._Bxty* b)
     {
     }
 
-    internal static unsafe uint GetStringMaxSize(az* b)
+    internal static unsafe uint GetStringMaxSize(basic_string* b)
     {
         return 0x7fffffffu;
     }
@@ -155,7 +155,7 @@ internal partial class Module1
         paddedSize = unchecked(_Bytes + 0x23u);
         if (paddedSize <= _Bytes)
         {
-            bdu();
+            _Xlength_error();
         }
 
         alloc_size = (uint)@new(paddedSize);
@@ -243,27 +243,27 @@ internal partial class Module1
 
     internal static unsafe int CreateDialogFromTemplate(CDialog* b, uint nIDTemplate, CWnd* pParentWnd)
     {
-        return bgs(b, unchecked((ushort)nIDTemplate), pParentWnd);
+        return CDialog_Create(b, unchecked((ushort)nIDTemplate), pParentWnd);
     }
 
     internal static unsafe AFX_MSGMAP* GetAppMessageMap(CAmverSeasApp* b)
     {
-        return bgw();
+        return CAmverSeasApp_GetThisMessageMap();
     }
 
-    internal static unsafe void SetApplicationName(CAmverSeasApp* b, ay* sApplicationName)
+    internal static unsafe void SetApplicationName(CAmverSeasApp* b, CStringT* sApplicationName)
     {
-        cyn((ay*)((nint)b + 248), sApplicationName);
+        CStringT_operator_assign((CStringT*)((nint)b + 248), sApplicationName);
     }
 
-    internal static unsafe void SetModuleVersion(CAmverSeasApp* b, ay* sModuleVersion)
+    internal static unsafe void SetModuleVersion(CAmverSeasApp* b, CStringT* sModuleVersion)
     {
-        cyn((ay*)((nint)b + 268), sModuleVersion);
+        CStringT_operator_assign((CStringT*)((nint)b + 268), sModuleVersion);
     }
 
-    internal static unsafe void SetTransmissionQueueDirectory(CAmverSeasApp* b, ay* sTransmissionQueueDirectory)
+    internal static unsafe void SetTransmissionQueueDirectory(CAmverSeasApp* b, CStringT* sTransmissionQueueDirectory)
     {
-        cyn((ay*)((nint)b + 244), sTransmissionQueueDirectory);
+        CStringT_operator_assign((CStringT*)((nint)b + 244), sTransmissionQueueDirectory);
     }
 
     internal static unsafe CTextMessageProvider* GetTextMessageProvider(CAmverSeasApp* b)
@@ -271,24 +271,24 @@ internal partial class Module1
         return (CTextMessageProvider*)*(int*)((nint)b + 256);
     }
 
-    internal static unsafe void SetClassName(CAmverSeasApp* b, ay* sClassName)
+    internal static unsafe void SetClassName(CAmverSeasApp* b, CStringT* sClassName)
     {
-        cyn((ay*)((nint)b + 252), sClassName);
+        CStringT_operator_assign((CStringT*)((nint)b + 252), sClassName);
     }
 
     internal static unsafe void AboutDlgDoDataExchange(CAboutDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1042, (CWnd*)((nint)b + 168));
-        DDX_Text(pDX, 1042, (ay*)((nint)b + 296));
+        DDX_Text(pDX, 1042, (CStringT*)((nint)b + 296));
         DDX_Control(pDX, 1497, (CWnd*)((nint)b + 304));
-        DDX_Text(pDX, 1497, (ay*)((nint)b + 432));
+        DDX_Text(pDX, 1497, (CStringT*)((nint)b + 432));
         DDX_Control(pDX, 1498, (CWnd*)((nint)b + 440));
-        DDX_Text(pDX, 1498, (ay*)((nint)b + 568));
+        DDX_Text(pDX, 1498, (CStringT*)((nint)b + 568));
     }
 
     [System.Security.SecurityCritical]
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeGCHandle(ei* b)
+    internal static unsafe void FreeGCHandle(GcRoot* b)
     {
         nint tmpValue = new IntPtr(*(int*)b);
         System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)tmpValue;
@@ -296,7 +296,7 @@ internal partial class Module1
         *(int*)b = 0;
     }
 
-    internal static unsafe sbyte* GetStringBuffer(az* b)
+    internal static unsafe sbyte* GetStringBuffer(basic_string* b)
     {
         sbyte* result = (sbyte*)b;
         int usesHeap;
@@ -323,7 +323,7 @@ internal partial class Module1
     /// The length is zeroed first and the terminator is then written through the same
     /// inline-or-heap rule as GetStringBuffer. Capacity and any heap block are left unchanged.
     /// </summary>
-    internal static unsafe void ClearStringContent(az* b)
+    internal static unsafe void ClearStringContent(basic_string* b)
     {
         *(int*)((nint)b + 16) = 0;
         sbyte* ptr = (sbyte*)b;
@@ -403,7 +403,7 @@ internal partial class Module1
         {
             if (thisPtr != null)
             {
-                result = bjq(thisPtr);
+                result = CAmverSeasDoc_Construct(thisPtr);
             }
             else
             {
@@ -425,13 +425,13 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetAmverSeasDocRuntimeClass()
     {
-        return daa();
+        return CAmverSeasDoc_GetThisClass();
     }
 
     internal static unsafe int AmverSeasDocNewDocument(CAmverSeasDoc* b)
     {
         int result;
-        if (dac((CDocument*)b) != 0)
+        if (CDocument_OnNewDocument((CDocument*)b) != 0)
         {
             result = 1;
         }
@@ -449,17 +449,17 @@ internal partial class Module1
 
     internal static unsafe void AmverSeasDocUpdate(CAmverSeasDoc* b)
     {
-        bjy(b);
+        CAmverSeasDoc_WriteObservationFile(b);
         // The second step runs only when the string at offset 416 is not empty.
-        if (!czf((bi*)((nint)b + 416)))
+        if (!CSimpleStringT_IsEmpty((CSimpleStringT*)((nint)b + 416)))
         {
-            bjz(b);
+            CAmverSeasDoc_AppendTransmissionLog(b);
         }
     }
 
-    internal static unsafe void SetDirectory(CAmverSeasDoc* b, ay* sDirectory)
+    internal static unsafe void SetDirectory(CAmverSeasDoc* b, CStringT* sDirectory)
     {
-        cyn((ay*)((nint)b + 404), sDirectory);
+        CStringT_operator_assign((CStringT*)((nint)b + 404), sDirectory);
     }
 
     internal static unsafe void delete(void* A_0, void* A_1, f.__clr_placement_new_t A_2)
@@ -475,7 +475,7 @@ internal partial class Module1
         {
             if (thisPtr != null)
             {
-                result = bmd(thisPtr);
+                result = CAmverSeasGpsDoc_Construct(thisPtr);
             }
             else
             {
@@ -497,14 +497,14 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetAmverSeasGpsDocRuntimeClass()
     {
-        return bjm();
+        return CAmverSeasGpsDoc_GetThisClass();
     }
 
     internal static unsafe void GpsDocReset(CAmverSeasGpsDoc* b)
     {
-        // The order is kept as shown, with bmw before bmz.
-        bmw(b);
-        bmz(b);
+        // The order is kept as shown, with CAmverSeasGpsDoc_ResetPosition before CAmverSeasGpsDoc_ResetCourseSpeedDateTime.
+        CAmverSeasGpsDoc_ResetPosition(b);
+        CAmverSeasGpsDoc_ResetCourseSpeedDateTime(b);
     }
 
     internal static unsafe int GpsDocNewDocument(CAmverSeasGpsDoc* b)
@@ -532,7 +532,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetRuntimeClassInfo()
     {
-        return dai();
+        return CException_GetThisClass();
     }
 
     internal static unsafe int BrowseFolderCallback(HWND__* hwnd, uint uMsg, int lParam, int lpData)
@@ -542,9 +542,9 @@ internal partial class Module1
             // The initial path string is at offset 12 of the object passed as lpData. It is sent
             // to the dialog only when it is not empty, and the return value is always 0.
             int initialPath = lpData + 12;
-            if (!czf(initialPath))
+            if (!CSimpleStringT_IsEmpty(initialPath))
             {
-                int pathText = cyq(initialPath);
+                int pathText = CSimpleStringT_GetString(initialPath);
                 SendMessageA(hwnd, 1126u, 1u, pathText);
             }
         }
@@ -592,7 +592,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe void ReleaseBuffer(gm* b)
+    internal static unsafe void ReleaseBuffer(CAtlRegExp* b)
     {
         uint buffer = (uint)*(int*)((nint)b + 4);
         if (buffer != 0)
@@ -610,11 +610,11 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe int CountProcesses(ay* processName)
+    internal static unsafe int CountProcesses(CStringT* processName)
     {
         // The name is matched the way Process.GetProcessesByName does it, without the ".exe"
         // extension. A result of 0 means no matching process is running.
-        return Process.GetProcessesByName((new string(cyq((bi*)processName)))).Length;
+        return Process.GetProcessesByName((new string(CSimpleStringT_GetString((CSimpleStringT*)processName)))).Length;
     }
 
     internal static unsafe void ProjectPosition(double lat1, double lon1, double speed, double bearing, double time, double* lat2, double* lon2)
@@ -649,21 +649,21 @@ internal partial class Module1
     /// An always-noconv facet is stored as 0 so that later code skips conversion. Any other facet
     /// is kept and the stream is reinitialised.
     /// </summary>
-    internal static unsafe void FileBufImbue(gn* b, std.locale* _Loc)
+    internal static unsafe void FileBufImbue(basic_filebuf* b, std.locale* _Loc)
     {
-        bh* result = bud(_Loc);
-        if (dan((std.codecvt_base*)result))
+        codecvt* result = use_facet_codecvt(_Loc);
+        if (codecvt_base_always_noconv((std.codecvt_base*)result))
         {
             *(int*)((nint)b + 56) = 0;
         }
         else
         {
             *(int*)((nint)b + 56) = (int)result;
-            dbo((bg*)b);
+            basic_streambuf_Init((basic_streambuf*)b);
         }
     }
 
-    internal static unsafe bg* FileBufSetBuffer(gn* b, sbyte* _Buffer, long _Count)
+    internal static unsafe basic_streambuf* FileBufSetBuffer(basic_filebuf* b, sbyte* _Buffer, long _Count)
     {
         uint file;
         int mode;
@@ -684,23 +684,23 @@ internal partial class Module1
         {
             if (setvbuf(file, _Buffer, mode, unchecked((uint)_Count)) == 0)
             {
-                bsy(b, *(int*)((nint)b + 76), gn._Initfl._Openfl);
-                return (bg*)b;
+                basic_filebuf_Init(b, *(int*)((nint)b + 76), basic_filebuf._Initfl._Openfl);
+                return (basic_streambuf*)b;
             }
         }
 
         return null;
     }
 
-    internal static unsafe int FileBufPutBackFail(gn* b, int _Meta)
+    internal static unsafe int FileBufPutBackFail(basic_filebuf* b, int _Meta)
     {
-        gn* putbackSlot;
+        basic_filebuf* putbackSlot;
         // The cheap path moves back one position in the current get area. This is allowed only
         // when there is a position to step back to and either _Meta is -1 or the previous byte
         // already equals _Meta.
-        if (dbk((bg*)b) != null && dbl((bg*)b) < dbk((bg*)b) && ((uint)((-1 == _Meta) ? 1 : 0) != 0 || ((byte)((sbyte*)dbk((bg*)b))[-1] == _Meta ? 1u : 0u) != 0))
+        if (basic_streambuf_gptr((basic_streambuf*)b) != null && basic_streambuf_eback((basic_streambuf*)b) < basic_streambuf_gptr((basic_streambuf*)b) && ((uint)((-1 == _Meta) ? 1 : 0) != 0 || ((byte)((sbyte*)basic_streambuf_gptr((basic_streambuf*)b))[-1] == _Meta ? 1u : 0u) != 0))
         {
-            dbe((bg*)b);
+            basic_streambuf_Gndec((basic_streambuf*)b);
             int result;
             // Putting back -1 reports 0, so success is never confused with the -1 failure value.
             if (_Meta == -1)
@@ -732,11 +732,11 @@ internal partial class Module1
 
                 // The fallback is the single byte at offset 60. It works only while the get area
                 // is not already that slot, so a second putback in a row fails with -1.
-                putbackSlot = (gn*)((nint)b + 60);
-                if (dbk((bg*)b) != putbackSlot)
+                putbackSlot = (basic_filebuf*)((nint)b + 60);
+                if (basic_streambuf_gptr((basic_streambuf*)b) != putbackSlot)
                 {
                     *(sbyte*)putbackSlot = (sbyte)_Meta;
-                    FileBufSetBackBuffer((gn*)b);
+                    FileBufSetBackBuffer((basic_filebuf*)b);
                     return _Meta;
                 }
             }
@@ -745,7 +745,7 @@ internal partial class Module1
         return -1;
     }
 
-    internal static unsafe void FileBufUnlock(gn* b)
+    internal static unsafe void FileBufUnlock(basic_filebuf* b)
     {
         uint file = (uint)((int*)((nint)b + 76))[0];
         if (file != 0)
@@ -754,7 +754,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void FileBufLock(gn* b)
+    internal static unsafe void FileBufLock(basic_filebuf* b)
     {
         uint file = (uint)((int*)((nint)b + 76))[0];
         if (file != 0)
@@ -766,13 +766,13 @@ internal partial class Module1
     internal static unsafe void ReleaseOwnedObject(go* b)
     {
         // The pointer is cleared after release so the owner never holds a dangling reference.
-        czd(*(int*)b);
+        OwnedObject_Delete(*(int*)b);
         *(int*)b = 0;
     }
 
     internal static unsafe void ReleaseOwnedObject(gp* b)
     {
-        czd(*(int*)b);
+        OwnedObject_Delete(*(int*)b);
         *(int*)b = 0;
     }
 
@@ -781,44 +781,44 @@ internal partial class Module1
     /// slot, unless the slot is already active. Otherwise the saved buffer would be overwritten by
     /// the slot itself.
     /// </summary>
-    internal static unsafe void FileBufSetBackBuffer(gn* b)
+    internal static unsafe void FileBufSetBackBuffer(basic_filebuf* b)
     {
-        gn* putbackSlot = (gn*)((nint)b + 60);
-        if (dbl((bg*)b) != putbackSlot)
+        basic_filebuf* putbackSlot = (basic_filebuf*)((nint)b + 60);
+        if (basic_streambuf_eback((basic_streambuf*)b) != putbackSlot)
         {
-            *(int*)((nint)b + 80) = (int)dbl((bg*)b);
-            *(int*)((nint)b + 84) = (int)dbi((bg*)b);
+            *(int*)((nint)b + 80) = (int)basic_streambuf_eback((basic_streambuf*)b);
+            *(int*)((nint)b + 84) = (int)basic_streambuf_egptr((basic_streambuf*)b);
         }
 
-        dbg((bg*)b, (sbyte*)putbackSlot, (sbyte*)putbackSlot, (sbyte*)((nint)b + 61));
+        basic_streambuf_setg((basic_streambuf*)b, (sbyte*)putbackSlot, (sbyte*)putbackSlot, (sbyte*)((nint)b + 61));
     }
 
     /// <summary>
     /// This restores the get area saved by FileBufSetBackBuffer, and only while the one-byte slot
     /// is the active buffer.
     /// </summary>
-    internal static unsafe void FileBufRestoreBuffer(gn* b)
+    internal static unsafe void FileBufRestoreBuffer(basic_filebuf* b)
     {
-        if (dbl((bg*)b) == (gn*)((nint)b + 60))
+        if (basic_streambuf_eback((basic_streambuf*)b) == (basic_filebuf*)((nint)b + 60))
         {
             int savedBuffer = *(int*)((nint)b + 80);
-            dbg((bg*)b, (sbyte*)savedBuffer, (sbyte*)savedBuffer, (sbyte*)*(int*)((nint)b + 84));
+            basic_streambuf_setg((basic_streambuf*)b, (sbyte*)savedBuffer, (sbyte*)savedBuffer, (sbyte*)*(int*)((nint)b + 84));
         }
     }
 
     /// <summary>
     /// Resizing to 0 frees the instruction storage before the other fields are reset.
     /// </summary>
-    internal static unsafe void ResetInstructions(gm* b)
+    internal static unsafe void ResetInstructions(CAtlRegExp* b)
     {
-        SetInstructionArraySize((gr*)((nint)b + 4), default, -1);
+        SetInstructionArraySize((InstructionArray*)((nint)b + 4), default, -1);
         *(int*)((nint)b + 24) = 0;
         *(int*)((nint)b + 28) = 1;
         *(int*)((nint)b + 20) = 0;
         *(int*)b = 0;
     }
 
-    internal static unsafe sbyte* GetStringChars(az* b)
+    internal static unsafe sbyte* GetStringChars(basic_string* b)
     {
         sbyte* result = (sbyte*)b;
         int usesHeap;
@@ -840,7 +840,7 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool SetPointerArraySize(gq* b, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetPointerArraySize(PointerArray* b, uint nNewSize, int nGrowBy)
     {
         // Passing -1 for nGrowBy keeps the current grow-by amount.
         if (nGrowBy != -1)
@@ -869,7 +869,7 @@ internal partial class Module1
             // keeps the storage.
             if (oldSize < nNewSize)
             {
-                bui(unchecked((int)(oldSize * 4) + *(int*)b), nNewSize - oldSize);
+                PointerArray_CallConstructors(unchecked((int)(oldSize * 4) + *(int*)b), nNewSize - oldSize);
             }
 
             *(int*)((nint)b + 4) = (int)nNewSize;
@@ -883,14 +883,14 @@ internal partial class Module1
             }
 
             uint oldSize = (uint)*(int*)((nint)b + 4);
-            bui(unchecked((int)(oldSize * 4) + *(int*)b), nNewSize - oldSize);
+            PointerArray_CallConstructors(unchecked((int)(oldSize * 4) + *(int*)b), nNewSize - oldSize);
             *(int*)((nint)b + 4) = (int)nNewSize;
         }
 
         return true;
     }
 
-    internal static unsafe void FreePointerArray(gq* b)
+    internal static unsafe void FreePointerArray(PointerArray* b)
     {
         uint data = (uint)*(int*)b;
         if (data != 0)
@@ -900,7 +900,7 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool SetInstructionArraySize(gr* b, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetInstructionArraySize(InstructionArray* b, uint nNewSize, int nGrowBy)
     {
         if (nGrowBy != -1)
         {
@@ -924,7 +924,7 @@ internal partial class Module1
             uint oldSize = (uint)*(int*)((nint)b + 4);
             if (oldSize < nNewSize)
             {
-                buk(unchecked((int)(oldSize * 8) + *(int*)b), nNewSize - oldSize);
+                InstructionArray_CallConstructors(unchecked((int)(oldSize * 8) + *(int*)b), nNewSize - oldSize);
             }
 
             *(int*)((nint)b + 4) = (int)nNewSize;
@@ -937,14 +937,14 @@ internal partial class Module1
             }
 
             uint oldSize = (uint)*(int*)((nint)b + 4);
-            buk(unchecked((int)(oldSize * 8) + *(int*)b), nNewSize - oldSize);
+            InstructionArray_CallConstructors(unchecked((int)(oldSize * 8) + *(int*)b), nNewSize - oldSize);
             *(int*)((nint)b + 4) = (int)nNewSize;
         }
 
         return true;
     }
 
-    internal static unsafe void FreeInstructionArray(gr* b)
+    internal static unsafe void FreeInstructionArray(InstructionArray* b)
     {
         uint data = (uint)*(int*)b;
         if (data != 0)
@@ -953,7 +953,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.be* WriteString(std.be* _Ostr, std.az* _Str)
+    internal static unsafe std.basic_ostream* WriteString(std.basic_ostream* _Ostr, std.basic_string* _Str)
     {
         sbyte* ptr;
         // The length is taken from offset 16, not found by scanning for a terminator, so embedded
@@ -975,7 +975,7 @@ internal partial class Module1
             ptr = (sbyte*)*(int*)_Str;
         }
 
-        return bum(_Ostr, ptr, length);
+        return _Insert_string(_Ostr, ptr, length);
     }
 
     internal static uint AddChecked(uint tLeft, uint tRight)
@@ -1000,7 +1000,7 @@ internal partial class Module1
     /// Elements are 4 bytes here and 8 bytes in the instruction array.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool GrowPointerArray(gq* b, uint nNewSize)
+    internal static unsafe bool GrowPointerArray(PointerArray* b, uint nNewSize)
     {
         uint capacity = (uint)*(int*)((nint)b + 8);
         if (nNewSize > capacity)
@@ -1101,7 +1101,7 @@ internal partial class Module1
     }
 
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool GrowInstructionArray(gr* b, uint nNewSize)
+    internal static unsafe bool GrowInstructionArray(InstructionArray* b, uint nNewSize)
     {
         uint capacity = (uint)*(int*)((nint)b + 8);
         if (nNewSize > capacity)
@@ -1160,14 +1160,14 @@ internal partial class Module1
                     newCapacity = grownSize;
                 }
 
-                gm.INSTRUCTION* newData = (gm.INSTRUCTION*)calloc(newCapacity, 8u);
+                CAtlRegExp.INSTRUCTION* newData = (CAtlRegExp.INSTRUCTION*)calloc(newCapacity, 8u);
                 if (newData == null)
                 {
                     return false;
                 }
 
                 uint count = (uint)*(int*)((nint)b + 4);
-                gm.INSTRUCTION* oldData = (gm.INSTRUCTION*)*(int*)b;
+                CAtlRegExp.INSTRUCTION* oldData = (CAtlRegExp.INSTRUCTION*)*(int*)b;
                 uint byteCount = (uint)(int)(count * 8);
                 switch (MemoryCopyChecked(newData, byteCount, oldData, byteCount))
                 {

@@ -162,7 +162,7 @@ public struct CShipsSynopticCodeLocal
     public int GroupYYGGiwValid, Group99LaLaLaValid, GroupQcLoLoLoLoValid;
 }
 public unsafe struct CMeteorologicalData { public int vtbl, _4, _8; public fixed int m_Fields[20]; }
-public unsafe struct CIniFile { public int vtbl; public std.eg m_Sections; public struct section { public std.az name; public std.eh records; } }
+public unsafe struct CIniFile { public int vtbl; public std.vector_section m_Sections; public struct section { public std.basic_string name; public std.vector_string records; } }
 
 public struct CCourse { public int vtbl, _4, _8; public ATL.CString m_sValue; public int m_bValid; }
 public struct CSpeed { public int vtbl, _4, _8; public ATL.CString m_sValue, m_sUnitOfMeasurement; public int m_bValid; }
@@ -176,6 +176,6 @@ public struct CGpsData
     public int vtbl, _4, _8; public CGpsPosition m_Position; public CSpeed m_Speed; public CCourse m_Course;
     public CGpsDate m_Date; public CGpsTime m_Time; public int m_n184; public ATL.CString m_s188; public int m_bValid;
 }
-// The course and speed wrappers that cah and caj unwrap.
-public struct fn { public CCourse m_Course; }
-public struct fo { public CSpeed m_Speed; }
+// The course and speed wrappers that CCourseRef_GetCourse and CSpeedRef_GetSpeed unwrap.
+public struct CCourseRef { public CCourse m_Course; }
+public struct CSpeedRef { public CSpeed m_Speed; }

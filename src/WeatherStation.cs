@@ -7,14 +7,14 @@ internal unsafe partial class Module1
     static int s_vtblDoc, s_vtblView, s_rtDoc, s_rtView, s_mapView;
     const string DateTimeFormat = "yyyy-MM-dd HH:mm:ss";
 
-    static string CStringText(void* s) => new string(cyq((ATL.bi*)s));
+    static string CStringText(void* s) => new string(CSimpleStringT_GetString((ATL.CSimpleStringT*)s));
 
     internal static CRuntimeClass* CAXWeatherStationDoc_GetRuntimeClass() => AfxRuntimeClass(ref s_rtDoc, "CAXWeatherStationDoc",
-        sizeof(CAXWeatherStationDoc), (nint)(delegate*<CObject*>)&M_CAXWeatherStationDOC_CreateObject, bjm());
+        sizeof(CAXWeatherStationDoc), (nint)(delegate*<CObject*>)&M_CAXWeatherStationDOC_CreateObject, CAmverSeasGpsDoc_GetThisClass());
 
-    internal static CAXWeatherStationDoc* CAXWeatherStationDoc_startgenericbuilt(CAXWeatherStationDoc* objptr)
+    internal static CAXWeatherStationDoc* CAXWeatherStationDoc_Construct(CAXWeatherStationDoc* objptr)
     {
-        bmd((CAmverSeasGpsDoc*)objptr);
+        CAmverSeasGpsDoc_Construct((CAmverSeasGpsDoc*)objptr);
         if (s_vtblDoc == 0)
             s_vtblDoc = AfxVtbl((nint)(delegate*<void*, AFX_MSGMAP*>)&CCmdTarget_GetMessageMap,
                 onNewDocument: (nint)(delegate*<CAmverSeasGpsDoc*, int>)&GpsDocNewDocument,
@@ -25,8 +25,8 @@ internal unsafe partial class Module1
         CReadWeatherStationSerialPortThread_ConfigureComms((CReadWeatherStationSerialPortThread*)objptr->m_Events, WM_WEATHER_STATION_DATA);
         objptr->m_bArchiveObservationsEnabled = objptr->m_bTransmitObservationsEnabled = 1;
         string home = AppDomain.CurrentDomain.BaseDirectory;
-        cyn((ATL.ay*)&objptr->m_sArchivedObservationsDirectory, System.IO.Path.Combine(home, "ArchivedObservations"));
-        cyn((ATL.ay*)&((CAmverSeasDoc*)objptr)->m_sTransmissionLogDirectory, System.IO.Path.Combine(home, "TransmissionLog"));
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sArchivedObservationsDirectory, System.IO.Path.Combine(home, "ArchivedObservations"));
+        CStringT_operator_assign((ATL.CStringT*)&((CAmverSeasDoc*)objptr)->m_sTransmissionLogDirectory, System.IO.Path.Combine(home, "TransmissionLog"));
         objptr->m_Initialized = 1;
         return objptr;
     }
@@ -44,7 +44,7 @@ internal unsafe partial class Module1
         while (CSerial_Read((CSerial*)&thread->m_Serial, buffer, 256, &read) == 0 && read > 0)
             received += new string((sbyte*)buffer, 0, (int)read);
         var lines = received.Split('\n');
-        cyn((ATL.ay*)&objptr->m_sReceived, lines[lines.Length - 1]);
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sReceived, lines[lines.Length - 1]);
         bool known = false;
         for (int i = 0; i < lines.Length - 1; i++)
             known |= CAXWeatherStationDoc_HandleSentence(objptr, lines[i].TrimEnd('\r'));
@@ -60,16 +60,16 @@ internal unsafe partial class Module1
     internal static bool CAXWeatherStationDoc_HandleSentence(CAXWeatherStationDoc* objptr, string sentence)
     {
         var f = sentence.Split('*')[0].Split(',');
-        ATL.ay s = default;
+        ATL.CStringT s = default;
         if (f[0] == "$WIMDA" && f.Length > 9)
         {
             var met = (CMeteorologicalData*)objptr->m_pMeteorologicalData;
-            cyn(&s, f[3]);
-            cfw(met, &s);
-            cyn(&s, f[5]);
-            cga(met, &s);
-            cyn(&s, f[9]);
-            cfy(met, &s);
+            CStringT_operator_assign(&s, f[3]);
+            CMeteorologicalData_SetBarometricPressure(met, &s);
+            CStringT_operator_assign(&s, f[5]);
+            CMeteorologicalData_SetAirTemperature(met, &s);
+            CStringT_operator_assign(&s, f[9]);
+            CMeteorologicalData_SetRelativeHumidity(met, &s);
         }
         else if (f[0] == "$GPRMC" && f.Length > 9)
         {
@@ -78,38 +78,38 @@ internal unsafe partial class Module1
             {
                 // A void fix: no position, speed, course, date or time stands.
                 GpsDocReset(gpsDoc);
-                czh((ATL.bi*)&s);
+                CSimpleStringT_Empty((ATL.CSimpleStringT*)&s);
                 return true;
             }
             var gps = &gpsDoc->m_GpsData;
             int valid = 1;
-            cyn(&s, f[1].Substring(0, 2)); cce(&gps->m_Time, &s);
-            cyn(&s, f[1].Substring(2, 2)); ccg(&gps->m_Time, &s);
-            cyn(&s, f[1].Substring(4, 2)); cci(&gps->m_Time, &s);
-            cck(&gps->m_Time, &valid);
-            cyn(&s, f[3].Substring(0, 2)); cbb(&gps->m_Position.m_Latitude, &s);
-            cyn(&s, f[3].Substring(2)); cbd(&gps->m_Position.m_Latitude, &s);
-            cyn(&s, f[4]); cbf(&gps->m_Position.m_Latitude, &s);
-            cbh(&gps->m_Position.m_Latitude, &valid);
-            cyn(&s, f[5].Substring(0, 3)); cbm(&gps->m_Position.m_Longitude, &s);
-            cyn(&s, f[5].Substring(3)); cbo(&gps->m_Position.m_Longitude, &s);
-            cyn(&s, f[6]); cbq(&gps->m_Position.m_Longitude, &s);
-            cbs(&gps->m_Position.m_Longitude, &valid);
-            cbz(&gps->m_Position, &valid);
-            cyn(&s, f[7]); ccp(&gps->m_Speed, &s);
-            cyn(&s, "knots"); ccq(&gps->m_Speed, &s);
-            ccs(&gps->m_Speed, &valid);
-            cyn(&s, f[8]); bzo(&gps->m_Course, &s);
-            bzq(&gps->m_Course, &valid);
-            cyn(&s, f[9].Substring(0, 2)); caq(&gps->m_Date, &s);
-            cyn(&s, f[9].Substring(2, 2)); cas(&gps->m_Date, &s);
-            cyn(&s, f[9].Substring(4, 2)); cau(&gps->m_Date, &s);
-            caw(&gps->m_Date, &valid);
-            cac(gps, &valid);
+            CStringT_operator_assign(&s, f[1].Substring(0, 2)); CGpsTime_SetHH(&gps->m_Time, &s);
+            CStringT_operator_assign(&s, f[1].Substring(2, 2)); CGpsTime_SetMM(&gps->m_Time, &s);
+            CStringT_operator_assign(&s, f[1].Substring(4, 2)); CGpsTime_SetSS(&gps->m_Time, &s);
+            CGpsTime_SetValid(&gps->m_Time, &valid);
+            CStringT_operator_assign(&s, f[3].Substring(0, 2)); CGpsLatitude_SetDD(&gps->m_Position.m_Latitude, &s);
+            CStringT_operator_assign(&s, f[3].Substring(2)); CGpsLatitude_SetMM(&gps->m_Position.m_Latitude, &s);
+            CStringT_operator_assign(&s, f[4]); CGpsLatitude_SetCardinalPoint(&gps->m_Position.m_Latitude, &s);
+            CGpsLatitude_SetValid(&gps->m_Position.m_Latitude, &valid);
+            CStringT_operator_assign(&s, f[5].Substring(0, 3)); CGpsLongitude_SetDDD(&gps->m_Position.m_Longitude, &s);
+            CStringT_operator_assign(&s, f[5].Substring(3)); CGpsLongitude_SetMM(&gps->m_Position.m_Longitude, &s);
+            CStringT_operator_assign(&s, f[6]); CGpsLongitude_SetCardinalPoint(&gps->m_Position.m_Longitude, &s);
+            CGpsLongitude_SetValid(&gps->m_Position.m_Longitude, &valid);
+            CGpsPosition_SetValid(&gps->m_Position, &valid);
+            CStringT_operator_assign(&s, f[7]); CSpeed_SetValue(&gps->m_Speed, &s);
+            CStringT_operator_assign(&s, "knots"); CSpeed_SetUnitOfMeasurement(&gps->m_Speed, &s);
+            CSpeed_SetValid(&gps->m_Speed, &valid);
+            CStringT_operator_assign(&s, f[8]); CCourse_SetValue(&gps->m_Course, &s);
+            CCourse_SetValid(&gps->m_Course, &valid);
+            CStringT_operator_assign(&s, f[9].Substring(0, 2)); CGpsDate_SetDD(&gps->m_Date, &s);
+            CStringT_operator_assign(&s, f[9].Substring(2, 2)); CGpsDate_SetMM(&gps->m_Date, &s);
+            CStringT_operator_assign(&s, f[9].Substring(4, 2)); CGpsDate_SetYY(&gps->m_Date, &s);
+            CGpsDate_SetValid(&gps->m_Date, &valid);
+            CGpsData_SetValid(gps, &valid);
         }
         else
             return false;
-        czh((ATL.bi*)&s);
+        CSimpleStringT_Empty((ATL.CSimpleStringT*)&s);
         return true;
     }
 
@@ -124,8 +124,8 @@ internal unsafe partial class Module1
         var met = (CMeteorologicalData*)objptr->m_pMeteorologicalData;
         var doc = (CAmverSeasDoc*)objptr;
         string when = CStringText(&view->m_sCurrentObservationDateAndTime);
-        cyn((ATL.ay*)&doc->m_sObservationFileName, new string(when.Where(char.IsDigit).ToArray()) + ".txt");
-        cyn((ATL.ay*)&doc->m_sObservation, "Observation date and time: " + when +
+        CStringT_operator_assign((ATL.CStringT*)&doc->m_sObservationFileName, new string(when.Where(char.IsDigit).ToArray()) + ".txt");
+        CStringT_operator_assign((ATL.CStringT*)&doc->m_sObservation, "Observation date and time: " + when +
             "\r\nLatitude: " + CStringText(&gps->m_Position.m_Latitude.m_sDD) + " " + CStringText(&gps->m_Position.m_Latitude.m_sMM) + " " + CStringText(&gps->m_Position.m_Latitude.m_sCardinalPoint) +
             "\r\nLongitude: " + CStringText(&gps->m_Position.m_Longitude.m_sDDD) + " " + CStringText(&gps->m_Position.m_Longitude.m_sMM) + " " + CStringText(&gps->m_Position.m_Longitude.m_sCardinalPoint) +
             "\r\nSpeed: " + CStringText(&gps->m_Speed.m_sValue) + " " + CStringText(&gps->m_Speed.m_sUnitOfMeasurement) +
@@ -137,7 +137,7 @@ internal unsafe partial class Module1
             AfxWriteFile(&objptr->m_sArchivedObservationsDirectory, CStringText(&doc->m_sObservationFileName), CStringText(&doc->m_sObservation), false);
         if (objptr->m_bTransmitObservationsEnabled != 0)
         {
-            SetDirectory(doc, (ATL.ay*)((nint)AfxGetApp() + 244));
+            SetDirectory(doc, (ATL.CStringT*)((nint)AfxGetApp() + 244));
             AmverSeasDocUpdate(doc);
             objptr->m_nTransmissionCount++;
             CAXWeatherStationView_OnDataUploaded(view);
@@ -152,7 +152,7 @@ internal unsafe partial class Module1
         (WM_TIMER, 0, 0, AfxSig_vu, (nint)(delegate*<CAXWeatherStationView*, uint, void>)&CAXWeatherStationView_OnTimer),
         (WM_WEATHER_STATION_DATA, 0, 0, AfxSig_lwl, (nint)(delegate*<CAXWeatherStationView*, uint, int, int>)&CAXWeatherStationView_OnDataReceivedNotificationToDisplayView));
 
-    internal static CAXWeatherStationView* CAXWeatherStationView_startgenericbuilt(CAXWeatherStationView* objptr)
+    internal static CAXWeatherStationView* CAXWeatherStationView_Construct(CAXWeatherStationView* objptr)
     {
         if (s_vtblView == 0)
             s_vtblView = AfxVtbl((nint)(delegate*<CAXWeatherStationView*, AFX_MSGMAP*>)&CAXWeatherStationView_GetMessageMap,
@@ -186,7 +186,7 @@ internal unsafe partial class Module1
             ((nint)(&objptr->m_sStationIdNumberOptions), "Station id number"), ((nint)(&objptr->m_sLocalDateAndTimeOptions), "Local date and time"),
             ((nint)(&objptr->m_sLocalDateAndTimeOptionsEdit), "Edit local date and time"),
         })
-            cyn((ATL.ay*)member, text);
+            CStringT_operator_assign((ATL.CStringT*)member, text);
         return objptr;
     }
 
@@ -204,11 +204,11 @@ internal unsafe partial class Module1
         var doc = (CAXWeatherStationDoc*)objptr->m_pDocument;
         var thread = (CReadWeatherStationSerialPortThread*)doc->m_Events;
         thread->m_pWndDest = (int)objptr;
-        cgt(&thread->m_SerialSetup, (ATL.ay*)&objptr->m_WeatherStationSerialPortOptions);
-        cgv(&thread->m_SerialSetup, (ATL.ay*)&objptr->m_WeatherStationSerialPortOptionsBaudRate);
-        cgx(&thread->m_SerialSetup, (ATL.ay*)&objptr->m_WeatherStationSerialPortOptionsDataBits);
-        cgz(&thread->m_SerialSetup, (ATL.ay*)&objptr->m_WeatherStationSerialPortOptionsParity);
-        chb(&thread->m_SerialSetup, (ATL.ay*)&objptr->m_WeatherStationSerialPortOptionsStopBits);
+        CSerialSetup_SetComPort(&thread->m_SerialSetup, (ATL.CStringT*)&objptr->m_WeatherStationSerialPortOptions);
+        CSerialSetup_SetBaudRate(&thread->m_SerialSetup, (ATL.CStringT*)&objptr->m_WeatherStationSerialPortOptionsBaudRate);
+        CSerialSetup_SetDataBits(&thread->m_SerialSetup, (ATL.CStringT*)&objptr->m_WeatherStationSerialPortOptionsDataBits);
+        CSerialSetup_SetParity(&thread->m_SerialSetup, (ATL.CStringT*)&objptr->m_WeatherStationSerialPortOptionsParity);
+        CSerialSetup_SetStopBits(&thread->m_SerialSetup, (ATL.CStringT*)&objptr->m_WeatherStationSerialPortOptionsStopBits);
         CAXWeatherStationDoc_StartSerialPortThread(doc);
     }
 
@@ -223,11 +223,11 @@ internal unsafe partial class Module1
     {
         var now = DateTime.Now;
         var gps = &((CAmverSeasGpsDoc*)objptr->m_pDocument)->m_GpsData;
-        cyn((ATL.ay*)&objptr->m_sSystemDateAndTimeDisplay, now.ToString(DateTimeFormat));
-        cyn((ATL.ay*)&objptr->m_sWeatherStationDateAndTimeDisplay, CAXWeatherStationDoc_IsGpsDataAvailable((CAXWeatherStationDoc*)objptr->m_pDocument) == 0 ? "" :
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sSystemDateAndTimeDisplay, now.ToString(DateTimeFormat));
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sWeatherStationDateAndTimeDisplay, CAXWeatherStationDoc_IsGpsDataAvailable((CAXWeatherStationDoc*)objptr->m_pDocument) == 0 ? "" :
             "20" + CStringText(&gps->m_Date.m_sYY) + "-" + CStringText(&gps->m_Date.m_sMM) + "-" + CStringText(&gps->m_Date.m_sDD) + " " +
             CStringText(&gps->m_Time.m_sHH) + ":" + CStringText(&gps->m_Time.m_sMM) + ":" + CStringText(&gps->m_Time.m_sSS));
-        cyn((ATL.ay*)&objptr->m_sCurrentObservationDateAndTime, now.AddSeconds(objptr->m_OffSet == 1 ? objptr->m_nOffsetSeconds : 0).ToString(DateTimeFormat));
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sCurrentObservationDateAndTime, now.AddSeconds(objptr->m_OffSet == 1 ? objptr->m_nOffsetSeconds : 0).ToString(DateTimeFormat));
         ATL.CTime time;
         time.m_time = new DateTimeOffset(now).ToUnixTimeSeconds();
         var frame = (CMainFrame*)AfxGetApp()->m_pMainWnd;
@@ -239,11 +239,11 @@ internal unsafe partial class Module1
     {
         var doc = (CAXWeatherStationDoc*)objptr->m_pDocument;
         var thread = (CReadWeatherStationSerialPortThread*)doc->m_Events;
-        cyn((ATL.ay*)&objptr->m_sTransmissionCount, doc->m_nTransmissionCount.ToString());
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sTransmissionCount, doc->m_nTransmissionCount.ToString());
         string port = (CSerial.EPort)thread->m_ePortStatus == CSerial.EPort._eportOK ? "" :
-            CStringText(cgs(&thread->m_SerialSetup)) + ": " + ((CSerial.EPort)thread->m_ePortStatus == CSerial.EPort._eportUnknownDevice ? "no such device. " :
+            CStringText(CSerialSetup_GetComPort(&thread->m_SerialSetup)) + ": " + ((CSerial.EPort)thread->m_ePortStatus == CSerial.EPort._eportUnknownDevice ? "no such device. " :
             (CSerial.EPort)thread->m_ePortStatus == CSerial.EPort._eportBusy ? "port busy. " : "cannot be opened. ");
-        cyn((ATL.ay*)&objptr->m_sMsgBarCC, port + (CAXWeatherStationDoc_GetTransmitObservationsEnabled(doc) != 0 ?
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sMsgBarCC, port + (CAXWeatherStationDoc_GetTransmitObservationsEnabled(doc) != 0 ?
             "Transmission enabled" : "Transmission disabled"));
     }
 
@@ -253,10 +253,10 @@ internal unsafe partial class Module1
     internal static void CAXWeatherStationView_CheckOffSetClockRevision(CAXWeatherStationView* objptr)
     {
         var corrected = DateTime.Now.AddSeconds(objptr->m_nOffsetSeconds);
-        cyn((ATL.ay*)&objptr->m_sDateEditing, corrected.ToString("yyyy-MM-dd"));
-        cyn((ATL.ay*)&objptr->m_sTimeEditing, corrected.ToString("HH:mm:ss"));
-        cyn((ATL.ay*)&objptr->m_sLastDateEditing, (ATL.ay*)&objptr->m_sDateEditing);
-        cyn((ATL.ay*)&objptr->m_sLastTimeEditing, (ATL.ay*)&objptr->m_sTimeEditing);
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sDateEditing, corrected.ToString("yyyy-MM-dd"));
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sTimeEditing, corrected.ToString("HH:mm:ss"));
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sLastDateEditing, (ATL.CStringT*)&objptr->m_sDateEditing);
+        CStringT_operator_assign((ATL.CStringT*)&objptr->m_sLastTimeEditing, (ATL.CStringT*)&objptr->m_sTimeEditing);
     }
 
     /// <summary>
@@ -270,14 +270,14 @@ internal unsafe partial class Module1
             DateTime.TryParseExact(date + " " + time, DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out var typed))
         {
             objptr->m_nOffsetSeconds = (int)Math.Round((typed - DateTime.Now).TotalSeconds);
-            cyn((ATL.ay*)&objptr->m_sLastDateEditing, (ATL.ay*)&objptr->m_sDateEditing);
-            cyn((ATL.ay*)&objptr->m_sLastTimeEditing, (ATL.ay*)&objptr->m_sTimeEditing);
+            CStringT_operator_assign((ATL.CStringT*)&objptr->m_sLastDateEditing, (ATL.CStringT*)&objptr->m_sDateEditing);
+            CStringT_operator_assign((ATL.CStringT*)&objptr->m_sLastTimeEditing, (ATL.CStringT*)&objptr->m_sTimeEditing);
         }
         string count = CStringText(&objptr->m_sTransmissionCountEditing);
         if (count != CStringText(&objptr->m_sLastTransmissionCountEditing) && int.TryParse(count, out int n))
         {
             ((CAXWeatherStationDoc*)objptr->m_pDocument)->m_nTransmissionCount = n;
-            cyn((ATL.ay*)&objptr->m_sLastTransmissionCountEditing, (ATL.ay*)&objptr->m_sTransmissionCountEditing);
+            CStringT_operator_assign((ATL.CStringT*)&objptr->m_sLastTransmissionCountEditing, (ATL.CStringT*)&objptr->m_sTransmissionCountEditing);
         }
     }
 
@@ -305,16 +305,16 @@ internal unsafe partial class Module1
     internal static uint CReadWeatherStationSerialPortThread_ThreadFunction(CReadWeatherStationSerialPortThread* objptr)
     {
         var setup = &objptr->m_SerialSetup;
-        var port = cyq((ATL.bi*)cgs(setup));
+        var port = CSimpleStringT_GetString((ATL.CSimpleStringT*)CSerialSetup_GetComPort(setup));
         objptr->m_ePortStatus = (int)_FnDetect(port);
         if (objptr->m_ePortStatus == (int)CSerial.EPort._eportOK)
         {
             if (CSerialMFC_Open(&objptr->m_Serial, port, (CWnd*)objptr->m_pWndDest, (uint)objptr->m_nComMsg, 0, 0, 0) != 0)
                 objptr->m_ePortStatus = (int)CSerial.EPort._eportUnknownError;
             else
-                CSerial_Setup((CSerial*)&objptr->m_Serial, che(cgu(setup)), DataBitsToEDataBits((ATL.CString*)cgw(setup)),
-                    Array.IndexOf(new[] { "None", "Odd", "Even", "Mark", "Space" }, CStringText(cgy(setup))),
-                    Array.IndexOf(new[] { "1", "1.5", "2" }, CStringText(cha(setup))));
+                CSerial_Setup((CSerial*)&objptr->m_Serial, BaudRateToEBaudrate(CSerialSetup_GetBaudRate(setup)), DataBitsToEDataBits((ATL.CString*)CSerialSetup_GetDataBits(setup)),
+                    Array.IndexOf(new[] { "None", "Odd", "Even", "Mark", "Space" }, CStringText(CSerialSetup_GetParity(setup))),
+                    Array.IndexOf(new[] { "1", "1.5", "2" }, CStringText(CSerialSetup_GetStopBits(setup))));
         }
         while (WaitForSingleObject((void*)objptr->m_hShutdown, uint.MaxValue) != 0)
         {

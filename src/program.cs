@@ -99,9 +99,9 @@ internal unsafe partial class Module1
         PostMessageA(csw->m_hwndDest, (uint)csw->m_nComMsg, (uint)(ushort)(int)eError << 16 | (ushort)(int)eEvent, csw->m_lParam);
     }
 
-    public static CAdminDataProvider* startgenericbuilt(CAdminDataProvider* objptr)
+    public static CAdminDataProvider* CAdminDataProvider_Construct(CAdminDataProvider* objptr)
     {
-        CSQLiteDataProvider_startgenericbuilt((CSQLiteDataProvider*)objptr);
+        CSQLiteDataProvider_Construct((CSQLiteDataProvider*)objptr);
         return objptr;
     }
 
@@ -134,10 +134,10 @@ internal unsafe partial class Module1
         return root;
     }
 
-    public static CRemoteCommandSystemAdminDataProvider* startgenericbuilt(
+    public static CRemoteCommandSystemAdminDataProvider* CRemoteCommandSystemAdminDataProvider_Construct(
         CRemoteCommandSystemAdminDataProvider* objptr)
     {
-        CSQLiteDataProvider_startgenericbuilt((CSQLiteDataProvider*)objptr);
+        CSQLiteDataProvider_Construct((CSQLiteDataProvider*)objptr);
         return objptr;
     }
 
@@ -269,9 +269,9 @@ internal unsafe partial class Module1
         return root;
     }
 
-    public static CTextMessageProvider* startgenericbuilt(CTextMessageProvider* objptr)
+    public static CTextMessageProvider* CTextMessageProvider_Construct(CTextMessageProvider* objptr)
     {
-        CSQLiteDataProvider_startgenericbuilt((CSQLiteDataProvider*)objptr);
+        CSQLiteDataProvider_Construct((CSQLiteDataProvider*)objptr);
         return objptr;
     }
 
@@ -370,7 +370,7 @@ internal unsafe partial class Module1
             // null pointer, because regionCreated is still set to true before the finally block
             // runs.
             cAxWeatherStationDoc = objptr != null
-                ? CAXWeatherStationDoc_startgenericbuilt(objptr)
+                ? CAXWeatherStationDoc_Construct(objptr)
                 : null;
             regionCreated = true;
         }
@@ -503,7 +503,7 @@ internal unsafe partial class Module1
         try
         {
             ocAxWeatherStationView = objptr != null
-                ? CAXWeatherStationView_startgenericbuilt(objptr)
+                ? CAXWeatherStationView_Construct(objptr)
                 : null;
             regionCreated = true;
         }

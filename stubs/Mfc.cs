@@ -61,8 +61,8 @@ internal unsafe partial class Module1
         if (cache != 0)
             return (CRuntimeClass*)cache;
         var rc = (CRuntimeClass*)@new((uint)sizeof(CRuntimeClass));
-        ATL.ay s = default;
-        cyn(&s, name);
+        ATL.CStringT s = default;
+        CStringT_operator_assign(&s, name);
         rc->m_lpszClassName = s.m_pszData;
         rc->m_nObjectSize = size;
         rc->m_pfnCreateObject = create;
@@ -101,7 +101,7 @@ internal unsafe partial class Module1
 
     internal static CRuntimeClass* CDialog_GetThisClass() => AfxRuntimeClass(ref s_rtDialog, "CDialog", sizeof(CDialog), 0, null);
 
-    internal static CRuntimeClass* dai() => AfxRuntimeClass(ref s_rtException, "CException", sizeof(CException), 0, null);
+    internal static CRuntimeClass* CException_GetThisClass() => AfxRuntimeClass(ref s_rtException, "CException", sizeof(CException), 0, null);
 
     /// <summary>
     /// Finds the handler of a message in obj's map and its base maps, as CCmdTarget::OnCmdMsg and
@@ -329,17 +329,17 @@ internal unsafe partial class Module1
         member->m_hWnd = (HWND__*)(int)c.Tag;
     }
 
-    internal static void DDX_Text(CDataExchange* pDX, int id, ATL.CString* value) => DDX_Text(pDX, id, (ATL.ay*)value);
+    internal static void DDX_Text(CDataExchange* pDX, int id, ATL.CString* value) => DDX_Text(pDX, id, (ATL.CStringT*)value);
 
-    internal static void DDX_Text(CDataExchange* pDX, int id, ATL.ay* value)
+    internal static void DDX_Text(CDataExchange* pDX, int id, ATL.CStringT* value)
     {
         var c = AfxDataControl(pDX, id);
         if (c == null)
             return;
         if (pDX->m_bSaveAndValidate != 0)
-            cyn(value, c.Text);
-        else if (c.Text != new string(cyq((ATL.bi*)value)))
-            c.Text = new string(cyq((ATL.bi*)value));
+            CStringT_operator_assign(value, c.Text);
+        else if (c.Text != new string(CSimpleStringT_GetString((ATL.CSimpleStringT*)value)))
+            c.Text = new string(CSimpleStringT_GetString((ATL.CSimpleStringT*)value));
     }
 
     internal static void DDX_Check(CDataExchange* pDX, int id, int* value)
@@ -418,7 +418,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// CDialog::Create: the modeless form of the same dialog.
     /// </summary>
-    internal static int bgs(CDialog* d, ushort idTemplate, CWnd* parent)
+    internal static int CDialog_Create(CDialog* d, ushort idTemplate, CWnd* parent)
     {
         d->m_nIDTemplate = idTemplate;
         AfxCreateDialog(d, parent).Show();
@@ -439,7 +439,7 @@ internal unsafe partial class Module1
         AfxControl(d->m_hWnd)?.FindForm()?.Close();
     }
 
-    internal static CDocument* CDocument_startgenericbuilt(CDocument* doc)
+    internal static CDocument* CDocument_Construct(CDocument* doc)
     {
         *(int*)doc = s_vtblDocument != 0 ? s_vtblDocument : (s_vtblDocument = AfxVtbl((nint)(delegate*<void*, AFX_MSGMAP*>)&CCmdTarget_GetMessageMap));
         return doc;
@@ -452,7 +452,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// CDocument::OnNewDocument
     /// </summary>
-    internal static int dac(CDocument* doc)
+    internal static int CDocument_OnNewDocument(CDocument* doc)
     {
         SetDocumentModified(doc, 0);
         return 1;
@@ -472,7 +472,7 @@ internal unsafe partial class Module1
     internal static int CFrameWnd_PreCreateWindow(CFrameWnd* frame, tagCREATESTRUCTA* cs) => 1;
     internal static int CView_PreCreateWindow(CView* view, tagCREATESTRUCTA* cs) => 1;
 
-    internal static CDocTemplate* CSingleDocTemplate_startgenericbuilt(CDocTemplate* t, uint idResource, CRuntimeClass* doc, CRuntimeClass* frame, CRuntimeClass* view)
+    internal static CDocTemplate* CSingleDocTemplate_Construct(CDocTemplate* t, uint idResource, CRuntimeClass* doc, CRuntimeClass* frame, CRuntimeClass* view)
     {
         t->m_nIDResource = (int)idResource;
         t->m_pDocClass = (int)doc;
@@ -531,7 +531,7 @@ internal unsafe partial class Module1
                 ((delegate*<CDocument*, void>)close)(doc);
         };
         nint newDoc = AfxSlot(doc, VT_OnNewDocument);
-        if ((newDoc != 0 ? ((delegate*<CDocument*, int>)newDoc)(doc) : dac(doc)) == 0)
+        if ((newDoc != 0 ? ((delegate*<CDocument*, int>)newDoc)(doc) : CDocument_OnNewDocument(doc)) == 0)
             return null;
         nint update = AfxSlot(view, VT_OnInitialUpdate);
         if (update != 0)
@@ -581,22 +581,22 @@ internal unsafe partial class Module1
     // preselect a folder; the result is the chosen path as an arena string, or null.
     static readonly Dictionary<int, FolderBrowserDialog> s_folderDialogs = new Dictionary<int, FolderBrowserDialog>();
 
-    internal static sbyte* SHBrowseForFolderA(BROWSEINFOA* bi)
+    internal static sbyte* SHBrowseForFolderA(BROWSEINFOA* CSimpleStringT)
     {
         using (var fd = new FolderBrowserDialog())
         {
             var holder = new Control();
             int h = AfxAttach(null, holder);
             s_folderDialogs[h] = fd;
-            if (bi->lpfn != 0)
-                ((delegate*<HWND__*, uint, int, int, int>)bi->lpfn)((HWND__*)h, 1, 0, bi->lParam);
+            if (CSimpleStringT->lpfn != 0)
+                ((delegate*<HWND__*, uint, int, int, int>)CSimpleStringT->lpfn)((HWND__*)h, 1, 0, CSimpleStringT->lParam);
             var ok = fd.ShowDialog() == DialogResult.OK;
             s_folderDialogs.Remove(h);
             AfxDetach(holder);
             if (!ok)
                 return null;
-            ATL.ay path = default;
-            cyn(&path, fd.SelectedPath);
+            ATL.CStringT path = default;
+            CStringT_operator_assign(&path, fd.SelectedPath);
             return (sbyte*)path.m_pszData;
         }
     }

@@ -9,11 +9,11 @@ using System.Threading;
 
 namespace ATL
 {
-    // CString, CStringT (ay), CSimpleStringT (bi) and CSimpleString share one layout: the arena
+    // CString, CStringT, CSimpleStringT and CSimpleString share one layout: the arena
     // address of a NUL-terminated ANSI buffer; 0 reads as "".
     public struct CString { public int m_pszData; }
-    public struct ay { public int m_pszData; }
-    public struct bi { public int m_pszData; }
+    public struct CStringT { public int m_pszData; }
+    public struct CSimpleStringT { public int m_pszData; }
     public struct CSimpleString { public int m_pszData; }
     public struct CTime { public long m_time; }
 }
@@ -21,44 +21,43 @@ namespace ATL
 namespace std
 {
     // basic_string<char>: 16-byte inline buffer or heap pointer at +0, length +16, capacity +20.
-    public unsafe struct az { public fixed sbyte _Buf[16]; public int _Mysize; public int _Myres; }
-    public struct bk { }
-    public struct bl { public struct _Bxty { } }
-    public struct aq { }
-    public struct ax { }
+    public unsafe struct basic_string { public fixed sbyte _Buf[16]; public int _Mysize; public int _Myres; }
+    public struct _String_alloc { }
+    public struct _String_val { public struct _Bxty { } }
+    public struct char_traits { }
+    public struct allocator { }
     public struct _Value_init_tag { }
     // vector: first, last, end of storage.
-    public struct eg { public int _Myfirst; public int _Mylast; public int _Myend; }
-    public struct eh { public int _Myfirst; public int _Mylast; public int _Myend; }
-    public struct he { public int _Myfirst; public int _Mylast; public int _Myend; }
-    public struct ej { }
-    public struct ek { }
+    public struct vector_section { public int _Myfirst; public int _Mylast; public int _Myend; }
+    public struct vector_string { public int _Myfirst; public int _Mylast; public int _Myend; }
+    public struct _Vector_val_section { public int _Myfirst; public int _Mylast; public int _Myend; }
+    public struct allocator_section { }
+    public struct allocator_string { }
     // basic_streambuf: vtable, then the get area (eback, gptr, egptr); 56 bytes as filebuf expects.
-    public unsafe struct bg { public int vtbl; public int _Gfirst; public int _Gnext; public int _Gend; public fixed int _Rest[10]; }
-    public struct be { public int vtbl; public int _Mystrbuf; }
-    public struct bf { public int vtbl; public int _Mystrbuf; }
-    public struct hb { public int vtbl; }
+    public unsafe struct basic_streambuf { public int vtbl; public int _Gfirst; public int _Gnext; public int _Gend; public fixed int _Rest[10]; }
+    public struct basic_ostream { public int vtbl; public int _Mystrbuf; }
+    public struct basic_ios { public int vtbl; public int _Mystrbuf; }
+    public struct basic_ofstream { public int vtbl; }
     public struct locale { public int _Ptr; }
     // codecvt facet: always_noconv answers from the flag.
     public struct codecvt_base { public int vtbl; public int _Refs; public int _Noconv; }
-    public struct bh { public int vtbl; public int _Refs; public int _Noconv; }
+    public struct codecvt { public int vtbl; public int _Refs; public int _Noconv; }
 }
 
 // basic_filebuf<char>: streambuf, then +56 codecvt, +60 put-back byte, +64 state, +72 close flag,
 // +76 FILE, +80/+84 saved get area.
-public unsafe struct gn
+public unsafe struct basic_filebuf
 {
-    public std.bg _Base; public int _Pcvt; public sbyte _Mychar; public sbyte _Wrotesome; public short _Pad;
+    public std.basic_streambuf _Base; public int _Pcvt; public sbyte _Mychar; public sbyte _Wrotesome; public short _Pad;
     public long _State; public int _Closef; public int _Myfile; public int _Set_eback; public int _Set_egptr;
     public enum _Initfl { _Newfl, _Openfl, _Closefl }
 }
 public struct go { public int _Ptr; }
 public struct gp { public int _Ptr; }
-// CArray storage: data, count, capacity, grow-by; 4-byte elements (gq) or 8-byte ones (gr).
-public struct gq { public int m_pData; public int m_nSize; public int m_nMaxSize; public int m_nGrowBy; }
-public struct gr { public int m_pData; public int m_nSize; public int m_nMaxSize; public int m_nGrowBy; }
-public struct gm { public int m_nCount; public gr m_Instructions; public int m_n20; public int m_n24; public int m_n28; public struct INSTRUCTION { public int a; public int b; } }
-public struct ei { public int m_hHandle; }
+// CArray storage: data, count, capacity, grow-by; 4-byte elements (PointerArray) or 8-byte ones (InstructionArray).
+public struct PointerArray { public int m_pData; public int m_nSize; public int m_nMaxSize; public int m_nGrowBy; }
+public struct InstructionArray { public int m_pData; public int m_nSize; public int m_nMaxSize; public int m_nGrowBy; }
+public struct CAtlRegExp { public int m_nCount; public InstructionArray m_Instructions; public int m_n20; public int m_n24; public int m_n28; public struct INSTRUCTION { public int a; public int b; } }
 public struct GcRoot { public int m_hHandle; }
 public struct f { public struct __clr_placement_new_t { } }
 public struct g { public struct __clr_placement_new_t { } }
@@ -115,7 +114,6 @@ internal unsafe partial class Module1
     }
 
     internal static void OperatorDelete(void* p) { delete(p); }
-    internal static void bdg(void* p) { delete(p); }
 
     internal static void* calloc(uint n, uint size)
     {
@@ -126,10 +124,8 @@ internal unsafe partial class Module1
     internal static void free(uint p) { delete((void*)p); }
     internal static void free(int p) { free((uint)p); }
 
-    internal static void* bgf(uint bytes) { return AllocateAligned(bytes); }
-
     /// <summary>
-    /// Releases a block from ceo/ces/bif by its byte size: big ones came from bgf (raw block at -4).
+    /// Releases a block from allocator_section_allocate/allocator_string_allocate/basic_string_assign by its byte size: big ones came from AllocateAligned (raw block at -4).
     /// </summary>
     static void ReleaseStdBlock(void* p, uint bytes)
     {
@@ -165,8 +161,8 @@ internal unsafe partial class Module1
         AppDomain.CurrentDomain.ProcessExit += (s, e) => ((delegate*<void>)slot)();
     }
 
-    internal static void bdu() { throw new InvalidOperationException("vector too long"); }
-    internal static void btn() { throw new ArgumentOutOfRangeException(null, "invalid string position"); }
+    internal static void _Xlength_error() { throw new InvalidOperationException("vector too long"); }
+    internal static void _Xout_of_range() { throw new ArgumentOutOfRangeException(null, "invalid string position"); }
 
     // FILE* = index into this table; an entry is the FILE's pushback stack (and its lock).
     static readonly List<object> files = new List<object> { null };
@@ -187,15 +183,15 @@ internal unsafe partial class Module1
 
     // std::string
 
-    internal static void bif(std.az* s, sbyte* ptr, uint count)
+    internal static void basic_string_assign(std.basic_string* s, sbyte* ptr, uint count)
     {
-        if (count > 0x7ffffffeu) bdu();
+        if (count > 0x7ffffffeu) _Xlength_error();
         uint cap = (uint)s->_Myres;
         sbyte* buf = cap < 16 ? (sbyte*)s : (sbyte*)*(int*)s;
         if (count > cap)
         {
             uint nc = Math.Max(count | 15, cap + cap / 2);
-            sbyte* nb = (sbyte*)(nc + 1 >= 4096 ? bgf(nc + 1) : @new(nc + 1));
+            sbyte* nb = (sbyte*)(nc + 1 >= 4096 ? AllocateAligned(nc + 1) : @new(nc + 1));
             memmove(nb, ptr, count);
             if (cap >= 16) ReleaseStdBlock(buf, cap + 1);
             *(int*)s = (int)nb;
@@ -213,20 +209,20 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static uint cea(sbyte* hay, uint hayLen, uint off, sbyte* needle, uint needleLen, std.aq traits)
+    internal static uint _Traits_find(sbyte* hay, uint hayLen, uint off, sbyte* needle, uint needleLen, std.char_traits traits)
     {
         for (ulong i = off; i + needleLen <= hayLen; i++) if (SameBytes(hay + i, needle, needleLen)) return (uint)i;
         return uint.MaxValue;
     }
 
-    internal static uint ceb(sbyte* hay, uint hayLen, uint off, sbyte* needle, uint needleLen, std.aq traits)
+    internal static uint _Traits_rfind(sbyte* hay, uint hayLen, uint off, sbyte* needle, uint needleLen, std.char_traits traits)
     {
         if (needleLen > hayLen) return uint.MaxValue;
         for (long i = Math.Min(off, hayLen - needleLen); i >= 0; i--) if (SameBytes(hay + i, needle, needleLen)) return (uint)i;
         return uint.MaxValue;
     }
 
-    static void DestroyString(std.az* s)
+    static void DestroyString(std.basic_string* s)
     {
         uint cap = (uint)s->_Myres;
         if (cap >= 16) ReleaseStdBlock((void*)*(int*)s, cap + 1);
@@ -234,29 +230,29 @@ internal unsafe partial class Module1
 
     // vector<CIniFile::section> (36 bytes: name string +0, vector<string> +24) and vector<string>
 
-    internal static CIniFile.section* ceg(CIniFile.section* dst, uint n, std.ej* al)
+    internal static CIniFile.section* section_Uninitialized_value_construct_n(CIniFile.section* dst, uint n, std.allocator_section* al)
     {
         for (uint i = 0; i < n; i++)
         {
             byte* e = (byte*)dst + i * 36;
             ZeroBytes(e, 36);
-            InitEmptyString((std.az*)e);
+            InitEmptyString((std.basic_string*)e);
         }
         return (CIniFile.section*)((byte*)dst + n * 36);
     }
 
-    internal static void cei(CIniFile.section* s, uint flags)
+    internal static void section_Destroy(CIniFile.section* s, uint flags)
     {
-        DestroyString((std.az*)s);
-        cdr((std.eh*)((byte*)s + 24));
+        DestroyString((std.basic_string*)s);
+        vector_string_Tidy((std.vector_string*)((byte*)s + 24));
     }
 
-    internal static void cee(std.eg* v, uint newSize, std._Value_init_tag* tag)
+    internal static void vector_section_Resize_reallocate(std.vector_section* v, uint newSize, std._Value_init_tag* tag)
     {
         uint oldBytes = (uint)(v->_Mylast - v->_Myfirst), oldCap = (uint)(v->_Myend - v->_Myfirst);
-        uint nc = cen(v, newSize);
-        byte* nb = (byte*)ceo((std.ej*)v, nc);
-        ceg((CIniFile.section*)(nb + oldBytes), newSize - oldBytes / 36, (std.ej*)v);
+        uint nc = vector_section_Calculate_growth(v, newSize);
+        byte* nb = (byte*)allocator_section_allocate((std.allocator_section*)v, nc);
+        section_Uninitialized_value_construct_n((CIniFile.section*)(nb + oldBytes), newSize - oldBytes / 36, (std.allocator_section*)v);
         memmove(nb, (void*)v->_Myfirst, oldBytes);
         ReleaseStdBlock((void*)v->_Myfirst, oldCap);
         v->_Myfirst = (int)nb;
@@ -264,44 +260,44 @@ internal unsafe partial class Module1
         v->_Myend = (int)(nb + nc * 36);
     }
 
-    internal static void cdp(std.eg* v)
+    internal static void vector_section_Tidy(std.vector_section* v)
     {
         if (v->_Myfirst == 0) return;
-        cdq(v, (CIniFile.section*)v->_Myfirst, (CIniFile.section*)v->_Mylast);
+        vector_section_Destroy_range(v, (CIniFile.section*)v->_Myfirst, (CIniFile.section*)v->_Mylast);
         ReleaseStdBlock((void*)v->_Myfirst, (uint)(v->_Myend - v->_Myfirst));
         v->_Myfirst = v->_Mylast = v->_Myend = 0;
     }
 
-    internal static void cdr(std.eh* v)
+    internal static void vector_string_Tidy(std.vector_string* v)
     {
         if (v->_Myfirst == 0) return;
-        for (int a = v->_Myfirst; a != v->_Mylast; a += 24) DestroyString((std.az*)a);
+        for (int a = v->_Myfirst; a != v->_Mylast; a += 24) DestroyString((std.basic_string*)a);
         ReleaseStdBlock((void*)v->_Myfirst, (uint)(v->_Myend - v->_Myfirst));
         v->_Myfirst = v->_Mylast = v->_Myend = 0;
     }
 
     // streams
 
-    internal static void dbe(std.bg* b) { b->_Gnext--; }
-    internal static void dbg(std.bg* b, sbyte* first, sbyte* next, sbyte* last) { b->_Gfirst = (int)first; b->_Gnext = (int)next; b->_Gend = (int)last; }
-    internal static sbyte* dbi(std.bg* b) { return (sbyte*)b->_Gend; }
-    internal static sbyte* dbk(std.bg* b) { return (sbyte*)b->_Gnext; }
-    internal static sbyte* dbl(std.bg* b) { return (sbyte*)b->_Gfirst; }
-    internal static void dbo(std.bg* b) { b->_Gfirst = b->_Gnext = b->_Gend = 0; }
+    internal static void basic_streambuf_Gndec(std.basic_streambuf* b) { b->_Gnext--; }
+    internal static void basic_streambuf_setg(std.basic_streambuf* b, sbyte* first, sbyte* next, sbyte* last) { b->_Gfirst = (int)first; b->_Gnext = (int)next; b->_Gend = (int)last; }
+    internal static sbyte* basic_streambuf_egptr(std.basic_streambuf* b) { return (sbyte*)b->_Gend; }
+    internal static sbyte* basic_streambuf_gptr(std.basic_streambuf* b) { return (sbyte*)b->_Gnext; }
+    internal static sbyte* basic_streambuf_eback(std.basic_streambuf* b) { return (sbyte*)b->_Gfirst; }
+    internal static void basic_streambuf_Init(std.basic_streambuf* b) { b->_Gfirst = b->_Gnext = b->_Gend = 0; }
 
-    internal static void bsy(gn* b, int file, gn._Initfl which)
+    internal static void basic_filebuf_Init(basic_filebuf* b, int file, basic_filebuf._Initfl which)
     {
-        dbo(&b->_Base);
+        basic_streambuf_Init(&b->_Base);
         b->_Mychar = 0;
         b->_Wrotesome = 0;
         b->_State = 0;
-        b->_Closef = which == gn._Initfl._Openfl ? 1 : 0;
+        b->_Closef = which == basic_filebuf._Initfl._Openfl ? 1 : 0;
         b->_Myfile = file;
         b->_Set_eback = b->_Set_egptr = 0;
     }
 
     static Stream stdoutStream;
-    internal static std.be* bum(std.be* os, sbyte* p, uint n)
+    internal static std.basic_ostream* _Insert_string(std.basic_ostream* os, sbyte* p, uint n)
     {
         if (os->_Mystrbuf == 0 && n != 0)
         {
@@ -313,20 +309,20 @@ internal unsafe partial class Module1
         return os;
     }
 
-    static std.bh* noconvFacet;
-    internal static std.bh* bud(std.locale* loc)
+    static std.codecvt* noconvFacet;
+    internal static std.codecvt* use_facet_codecvt(std.locale* loc)
     {
-        if (loc->_Ptr != 0) return (std.bh*)loc->_Ptr;
-        if (noconvFacet == null) { var c = (std.bh*)@new((uint)sizeof(std.bh)); c->_Refs = 1; c->_Noconv = 1; noconvFacet = c; }
+        if (loc->_Ptr != 0) return (std.codecvt*)loc->_Ptr;
+        if (noconvFacet == null) { var c = (std.codecvt*)@new((uint)sizeof(std.codecvt)); c->_Refs = 1; c->_Noconv = 1; noconvFacet = c; }
         return noconvFacet;
     }
 
-    internal static bool dan(std.codecvt_base* c) { return c->_Noconv != 0; }
-    internal static void cdi(std.hb* p) { }
-    internal static void daq(std.bf* p) { }
-    internal static void bui(int p, uint n) { ZeroBytes((byte*)p, n * 4); }
-    internal static void buk(int p, uint n) { ZeroBytes((byte*)p, n * 8); }
-    internal static void czd(int p) { delete((void*)p); }
+    internal static bool codecvt_base_always_noconv(std.codecvt_base* c) { return c->_Noconv != 0; }
+    internal static void basic_ofstream_destructor(std.basic_ofstream* p) { }
+    internal static void basic_ios_destructor(std.basic_ios* p) { }
+    internal static void PointerArray_CallConstructors(int p, uint n) { ZeroBytes((byte*)p, n * 4); }
+    internal static void InstructionArray_CallConstructors(int p, uint n) { ZeroBytes((byte*)p, n * 8); }
+    internal static void OwnedObject_Delete(int p) { delete((void*)p); }
 
     // ATL strings: arena address of a NUL-terminated ANSI buffer, 0 = "".
     static sbyte* emptyText;
@@ -341,7 +337,7 @@ internal unsafe partial class Module1
         return (int)b;
     }
 
-    internal static void cyn(ATL.ay* dst, ATL.ay* src)
+    internal static void CStringT_operator_assign(ATL.CStringT* dst, ATL.CStringT* src)
     {
         int old = dst->m_pszData;
         if (src->m_pszData == old) return;
@@ -349,7 +345,7 @@ internal unsafe partial class Module1
         if (old != 0) free(old);
     }
 
-    internal static void cyn(ATL.ay* dst, string s)
+    internal static void CStringT_operator_assign(ATL.CStringT* dst, string s)
     {
         int old = dst->m_pszData, nb = 0;
         if (!string.IsNullOrEmpty(s))
@@ -362,22 +358,22 @@ internal unsafe partial class Module1
         if (old != 0) free(old);
     }
 
-    internal static sbyte* cyq(ATL.bi* s)
+    internal static sbyte* CSimpleStringT_GetString(ATL.CSimpleStringT* s)
     {
         if (s->m_pszData != 0) return (sbyte*)s->m_pszData;
         return emptyText != null ? emptyText : (emptyText = (sbyte*)@new(1));
     }
 
-    internal static int cyq(int s) { return (int)cyq((ATL.bi*)s); }
-    internal static bool czf(ATL.bi* s) { return s->m_pszData == 0 || *(sbyte*)s->m_pszData == 0; }
-    internal static bool czf(int s) { return czf((ATL.bi*)s); }
+    internal static int CSimpleStringT_GetString(int s) { return (int)CSimpleStringT_GetString((ATL.CSimpleStringT*)s); }
+    internal static bool CSimpleStringT_IsEmpty(ATL.CSimpleStringT* s) { return s->m_pszData == 0 || *(sbyte*)s->m_pszData == 0; }
+    internal static bool CSimpleStringT_IsEmpty(int s) { return CSimpleStringT_IsEmpty((ATL.CSimpleStringT*)s); }
 
-    internal static void czh(ATL.bi* s)
+    internal static void CSimpleStringT_Empty(ATL.CSimpleStringT* s)
     {
         if (s->m_pszData != 0) free(s->m_pszData);
         s->m_pszData = 0;
     }
 
-    internal static sbyte* CString_GetString(ATL.CSimpleString* s) { return cyq((ATL.bi*)s); }
-    internal static void CString_operator_assign(ATL.CString* d, ATL.CString* s) { cyn((ATL.ay*)d, (ATL.ay*)s); }
+    internal static sbyte* CString_GetString(ATL.CSimpleString* s) { return CSimpleStringT_GetString((ATL.CSimpleStringT*)s); }
+    internal static void CString_operator_assign(ATL.CString* d, ATL.CString* s) { CStringT_operator_assign((ATL.CStringT*)d, (ATL.CStringT*)s); }
 }

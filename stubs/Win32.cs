@@ -293,8 +293,8 @@ internal unsafe partial class Module1
         if (!(Win32Kernel.Get(h) is Win32Kernel.Mtx m)) return Win32Kernel.Fail(6);
         try { Monitor.Exit(m); return 1; } catch (SynchronizationLockException) { return Win32Kernel.Fail(288); } // ERROR_NOT_OWNER
     }
-    static uint dcg(int h, uint ms) => WaitForSingleObject((void*)h, ms);
-    static int dch(int h) => ReleaseMutex((void*)h);
+    static uint LockMutex(int h, uint ms) => WaitForSingleObject((void*)h, ms);
+    static int UnlockMutex(int h) => ReleaseMutex((void*)h);
 
     static void* CreateEventA(void* security, int manualReset, int initialState, sbyte* name) =>
         Win32Kernel.Add(new EventWaitHandle(initialState != 0, manualReset != 0 ? EventResetMode.ManualReset : EventResetMode.AutoReset));

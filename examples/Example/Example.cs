@@ -11,9 +11,9 @@ using System.Linq;
 
 static unsafe class Example
 {
-    static ATL.ay* Str(string s) { var p = (ATL.ay*)Module1.@new(4); Module1.cyn(p, s); return p; }
+    static ATL.CStringT* Str(string s) { var p = (ATL.CStringT*)Module1.@new(4); Module1.CStringT_operator_assign(p, s); return p; }
 
-    static CSharedMemory* Shm(string name) => Module1.CSharedMemory_startgenericbuilt(
+    static CSharedMemory* Shm(string name) => Module1.CSharedMemory_Construct(
         (CSharedMemory*)Module1.@new((uint)sizeof(CSharedMemory)), Str(name), 256);
 
     static int Main(string[] a)
@@ -24,35 +24,35 @@ static unsafe class Example
             case "shm-write" when a.Length == 3:
             {
                 var m = Shm(a[1]);
-                Module1.bvt(m, 0);
-                if (Module1.bvy(m) != 0)
+                Module1.CSharedMemory_Create(m, 0);
+                if (Module1.CSharedMemory_IsOpened(m) != 0)
                 {
-                    sbyte* t = Module1.cyq((ATL.bi*)Str(a[2]));
+                    sbyte* t = Module1.CSimpleStringT_GetString((ATL.CSimpleStringT*)Str(a[2]));
                     uint n = 0;
                     while (t[n] != 0 && n < 255) n++;
                     Module1.memmove((void*)*(int*)((nint)m + 16), t, n);
                     *(sbyte*)(*(int*)((nint)m + 16) + n) = 0;
                 }
-                Console.WriteLine($"opened={Module1.bvy(m)} existed={Module1.bvx(m)} error={*(int*)((nint)m + 40)}");
+                Console.WriteLine($"opened={Module1.CSharedMemory_IsOpened(m)} existed={Module1.CSharedMemory_AlreadyExisted(m)} error={*(int*)((nint)m + 40)}");
                 Console.WriteLine("press Enter to close");
                 Console.ReadLine();
-                Module1.bvv(m);
+                Module1.CSharedMemory_Close(m);
                 return 0;
             }
             case "shm-read" when a.Length == 2:
             {
                 var m = Shm(a[1]);
-                Module1.bvu(m, 1);
-                if (Module1.bvy(m) != 0)
+                Module1.CSharedMemory_Open(m, 1);
+                if (Module1.CSharedMemory_IsOpened(m) != 0)
                     Console.WriteLine("text=" + new string((sbyte*)*(int*)((nint)m + 16)));
                 else
                     Console.WriteLine($"not opened error={*(int*)((nint)m + 40)}");
-                Module1.bvv(m);
+                Module1.CSharedMemory_Close(m);
                 return 0;
             }
             case "sql" when a.Length == 3:
             {
-                var p = (CSQLiteDataProvider*)Module1.startgenericbuilt(
+                var p = (CSQLiteDataProvider*)Module1.CTextMessageProvider_Construct(
                     (CTextMessageProvider*)Module1.@new((uint)sizeof(CTextMessageProvider)));
                 Module1.CSQLiteDataProvider_DataProviderSetDataBaseFileName(p, a[1]);
                 Console.WriteLine("available=" + Module1.CSQLiteDataProvider_DataProviderIsDataBaseFileAvailable(p));
@@ -77,7 +77,7 @@ static unsafe class Example
                 return 0;
             }
             case "probe" when a.Length == 2:
-                var e = Module1._FnDetect(Module1.cyq((ATL.bi*)Str(a[1])));
+                var e = Module1._FnDetect(Module1.CSimpleStringT_GetString((ATL.CSimpleStringT*)Str(a[1])));
                 Console.WriteLine($"EPort={e} ({(int)e})");
                 return 0;
         }

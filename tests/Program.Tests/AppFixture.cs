@@ -38,7 +38,7 @@ public static unsafe class AppFixture
 
     public static Control Item(HWND__* parent, int id) => Module1.AfxChild(parent, id);
 
-    public static string Text(void* cstring) => new string(Module1.cyq((ATL.bi*)cstring));
+    public static string Text(void* cstring) => new string(Module1.CSimpleStringT_GetString((ATL.CSimpleStringT*)cstring));
 
     public static void Until(Func<bool> condition, int seconds = 10)
     {

@@ -8,10 +8,10 @@ using M = Module1;
 public unsafe class LibraryTests
 {
     static T* New<T>() where T : unmanaged => (T*)M.@new((uint)sizeof(T));
-    static ATL.ay* A(string s) { var a = New<ATL.ay>(); M.cyn(a, s); return a; }
-    static sbyte* C(string s) => M.cyq((ATL.bi*)A(s));
-    static string T(void* p) => new string(M.cyq((ATL.bi*)p));
-    static CSharedMemory* Shm(string name, int size = 64) => M.CSharedMemory_startgenericbuilt(New<CSharedMemory>(), A(name), size);
+    static ATL.CStringT* A(string s) { var a = New<ATL.CStringT>(); M.CStringT_operator_assign(a, s); return a; }
+    static sbyte* C(string s) => M.CSimpleStringT_GetString((ATL.CSimpleStringT*)A(s));
+    static string T(void* p) => new string(M.CSimpleStringT_GetString((ATL.CSimpleStringT*)p));
+    static CSharedMemory* Shm(string name, int size = 64) => M.CSharedMemory_Construct(New<CSharedMemory>(), A(name), size);
 
     [Fact]
     public void SharedMemoryCreateOpenClose()
@@ -20,39 +20,39 @@ public unsafe class LibraryTests
         try
         {
             var a = Shm(name);
-            M.bvt(a, 0);
-            Assert.Equal((1, 0, 0), (M.bvy(a), M.bvx(a), a->m_dwLastError));
+            M.CSharedMemory_Create(a, 0);
+            Assert.Equal((1, 0, 0), (M.CSharedMemory_IsOpened(a), M.CSharedMemory_AlreadyExisted(a), a->m_dwLastError));
             ((byte*)a->m_pView)[0] = 42; ((byte*)a->m_pView)[63] = 43;
             var b = Shm(name);
-            M.bvu(b, 0);
-            Assert.Equal(1, M.bvy(b));
+            M.CSharedMemory_Open(b, 0);
+            Assert.Equal(1, M.CSharedMemory_IsOpened(b));
             Assert.Equal((42, 43), (((byte*)b->m_pView)[0], ((byte*)b->m_pView)[63]));
             var c = Shm(name);
-            M.bvt(c, 0);
-            Assert.Equal((1, 1), (M.bvx(c), M.bvy(c)));
+            M.CSharedMemory_Create(c, 0);
+            Assert.Equal((1, 1), (M.CSharedMemory_AlreadyExisted(c), M.CSharedMemory_IsOpened(c)));
             Assert.Equal(42, ((byte*)c->m_pView)[0]);
             // Read-only attach and read-only create map a readable view.
             var e = Shm(name);
-            M.bvu(e, 1);
-            Assert.Equal((1, 42), (M.bvy(e), ((byte*)e->m_pView)[0]));
+            M.CSharedMemory_Open(e, 1);
+            Assert.Equal((1, 42), (M.CSharedMemory_IsOpened(e), ((byte*)e->m_pView)[0]));
             var f = Shm(name);
-            M.bvt(f, 1);
-            Assert.Equal((1, 1, 42), (M.bvy(f), M.bvx(f), ((byte*)f->m_pView)[0]));
+            M.CSharedMemory_Create(f, 1);
+            Assert.Equal((1, 1, 42), (M.CSharedMemory_IsOpened(f), M.CSharedMemory_AlreadyExisted(f), ((byte*)f->m_pView)[0]));
             // A view past the block's size fails, and the handle it closed is not kept.
             var g = Shm(name, 128);
-            M.bvu(g, 0);
-            Assert.Equal((0, 5, -1), (M.bvy(g), g->m_dwLastError, g->m_hMapping));
-            M.bvt(g, 0);
-            Assert.Equal((0, 5, -1), (M.bvy(g), g->m_dwLastError, g->m_hMapping));
+            M.CSharedMemory_Open(g, 0);
+            Assert.Equal((0, 5, -1), (M.CSharedMemory_IsOpened(g), g->m_dwLastError, g->m_hMapping));
+            M.CSharedMemory_Create(g, 0);
+            Assert.Equal((0, 5, -1), (M.CSharedMemory_IsOpened(g), g->m_dwLastError, g->m_hMapping));
             foreach (var s in new[] { a, b, c, e, f, g })
             {
-                M.bvv(s);
+                M.CSharedMemory_Close(s);
                 Assert.Equal((-1, 0), (s->m_hMapping, s->m_pView));
-                M.bvv(s);
+                M.CSharedMemory_Close(s);
             }
             var d = Shm(name + "-absent");
-            M.bvu(d, 0);
-            Assert.Equal((0, 2), (M.bvy(d), *(int*)((byte*)d + 40)));
+            M.CSharedMemory_Open(d, 0);
+            Assert.Equal((0, 2), (M.CSharedMemory_IsOpened(d), *(int*)((byte*)d + 40)));
         }
         finally { File.Delete("/dev/shm/" + name); }
     }
@@ -60,7 +60,7 @@ public unsafe class LibraryTests
     [Fact]
     public void SQLiteProviderErrorsAndQueries()
     {
-        var p = (CSQLiteDataProvider*)M.startgenericbuilt(New<CTextMessageProvider>());
+        var p = (CSQLiteDataProvider*)M.CTextMessageProvider_Construct(New<CTextMessageProvider>());
         string dir = Path.Combine(Path.GetTempPath(), "axws-" + Guid.NewGuid().ToString("N")), db = Path.Combine(dir, "x.db");
         M.CSQLiteDataProvider_DataProviderSetDataBaseFileName(p, db);
         Assert.False(M.CSQLiteDataProvider_DataProviderIsDataBaseFileAvailable(p));
@@ -87,22 +87,22 @@ public unsafe class LibraryTests
         var src = New<CGpsData>();
         var dst = New<CGpsData>();
         int one = 1;
-        M.cbb(&src->m_Position.m_Latitude, A("12"));
-        M.cbq(&src->m_Position.m_Longitude, A("W"));
-        M.cbz(&src->m_Position, &one);
-        M.ccp(&src->m_Speed, A("7.5"));
-        M.bzo(&src->m_Course, A("270"));
-        M.cau(&src->m_Date, A("24"));
-        M.cci(&src->m_Time, A("59"));
+        M.CGpsLatitude_SetDD(&src->m_Position.m_Latitude, A("12"));
+        M.CGpsLongitude_SetCardinalPoint(&src->m_Position.m_Longitude, A("W"));
+        M.CGpsPosition_SetValid(&src->m_Position, &one);
+        M.CSpeed_SetValue(&src->m_Speed, A("7.5"));
+        M.CCourse_SetValue(&src->m_Course, A("270"));
+        M.CGpsDate_SetYY(&src->m_Date, A("24"));
+        M.CGpsTime_SetSS(&src->m_Time, A("59"));
         src->m_n184 = 5;
-        M.cyn((ATL.ay*)&src->m_s188, A("A"));
-        M.cac(src, &one);
-        Assert.True(dst == M.cad(dst, src));
+        M.CStringT_operator_assign((ATL.CStringT*)&src->m_s188, A("A"));
+        M.CGpsData_SetValid(src, &one);
+        Assert.True(dst == M.CGpsData_operator_assign(dst, src));
         Assert.Equal("12W7.527024595A", T(&dst->m_Position.m_Latitude.m_sDD) + T(&dst->m_Position.m_Longitude.m_sCardinalPoint)
             + T(&dst->m_Speed.m_sValue) + T(&dst->m_Course.m_sValue) + T(&dst->m_Date.m_sYY) + T(&dst->m_Time.m_sSS)
             + dst->m_n184 + T(&dst->m_s188));
-        Assert.Equal((1, 1), (dst->m_Position.m_bValid, M.cab(dst)));
-        Assert.True(src == M.cad(src, src));
+        Assert.Equal((1, 1), (dst->m_Position.m_bValid, M.CGpsData_IsValid(dst)));
+        Assert.True(src == M.CGpsData_operator_assign(src, src));
         Assert.Equal("7.5", T(&src->m_Speed.m_sValue));
     }
 
@@ -111,11 +111,11 @@ public unsafe class LibraryTests
     {
         var src = New<CSerialPortHandle>();
         var dst = New<CSerialPortHandle>();
-        M.cyn((ATL.ay*)&src->m_sName, A("COM1"));
+        M.CStringT_operator_assign((ATL.CStringT*)&src->m_sName, A("COM1"));
         for (int i = 0; i < 1000; i++) src->m_Data[i] = (byte)(i % 251 + 1);
-        M.cyn((ATL.ay*)&src->m_s1040, A("end"));
+        M.CStringT_operator_assign((ATL.CStringT*)&src->m_s1040, A("end"));
         src->m_pSerial = 77; src->m_n1048 = 88;
-        Assert.True(dst == M.byy(dst, src));
+        Assert.True(dst == M.CSerialPortHandle_operator_assign(dst, src));
         for (int i = 0; i < 1000; i++) Assert.Equal(src->m_Data[i], dst->m_Data[i]);
         Assert.Equal(("COM1", "end", 77, 88), (T(&dst->m_sName), T(&dst->m_s1040), dst->m_pSerial, dst->m_n1048));
     }
@@ -136,7 +136,7 @@ public unsafe class LibraryTests
     public void ParsersAndProbesReportUnknowns()
     {
         foreach (var (t, r) in new[] { ("abc", -1), ("1000", -1), ("9600", 9600), ("256000", 256000) })
-            Assert.Equal((CSerial.EBaudrate)r, M.che(A(t)));
+            Assert.Equal((CSerial.EBaudrate)r, M.BaudRateToEBaudrate(A(t)));
         foreach (var (t, r) in new[] { ("", -1), ("9", -1), ("7", 7), ("8", 8) })
             Assert.Equal((CSerial.EDataBits)r, M.DataBitsToEDataBits((ATL.CString*)A(t)));
         Assert.Equal(CSerial.EPort._eportUnknownDevice, M._FnDetect(C("/nonexistent/" + Guid.NewGuid())));

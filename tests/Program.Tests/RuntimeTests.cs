@@ -7,17 +7,17 @@ public unsafe class RuntimeTests
 {
     static T* New<T>() where T : unmanaged => (T*)M.@new((uint)sizeof(T));
 
-    static std.az* S(string s)
+    static std.basic_string* S(string s)
     {
-        var z = New<std.az>();
+        var z = New<std.basic_string>();
         M.InitEmptyString(z);
-        M.bif(z, C(s), (uint)s.Length);
+        M.basic_string_assign(z, C(s), (uint)s.Length);
         return z;
     }
 
-    static string Str(std.az* z) => new string(M.GetStringChars(z), 0, z->_Mysize);
-    static sbyte* C(string s) => M.cyq((ATL.bi*)A(s));
-    static ATL.ay* A(string s) { var a = New<ATL.ay>(); M.cyn(a, s); return a; }
+    static string Str(std.basic_string* z) => new string(M.GetStringChars(z), 0, z->_Mysize);
+    static sbyte* C(string s) => M.CSimpleStringT_GetString((ATL.CSimpleStringT*)A(s));
+    static ATL.CStringT* A(string s) { var a = New<ATL.CStringT>(); M.CStringT_operator_assign(a, s); return a; }
 
     [Fact]
     public void StringTruncateWritesTerminatorAndRejectsGrowth()
@@ -25,10 +25,10 @@ public unsafe class RuntimeTests
         foreach (var text in new[] { "hello", "a heap string of 30 characters" })
         {
             var s = S(text);
-            Assert.True(s == M.bss(s, (uint)text.Length));
-            M.bss(s, 2);
+            Assert.True(s == M.basic_string_erase(s, (uint)text.Length));
+            M.basic_string_erase(s, 2);
             Assert.Equal((2, text.Substring(0, 2)), (s->_Mysize, new string(M.GetStringChars(s))));
-            Assert.Throws<ArgumentOutOfRangeException>(() => M.bss(s, 3));
+            Assert.Throws<ArgumentOutOfRangeException>(() => M.basic_string_erase(s, 3));
         }
     }
 
@@ -37,11 +37,11 @@ public unsafe class RuntimeTests
     {
         var small = S("hello");
         var big = S("the quick brown fox");
-        Assert.Equal((2u, 3u), (M.cdm(small, C("l"), 0), M.cdn(small, C("l"), uint.MaxValue)));
-        Assert.Equal((16u, 12u), (M.cdm(big, C("fox"), 0), M.cdm(big, C("o"), 11)));
-        Assert.Equal((17u, 12u), (M.cdn(big, C("o"), uint.MaxValue), M.cdn(big, C("o"), 16)));
+        Assert.Equal((2u, 3u), (M.basic_string_find(small, C("l"), 0), M.basic_string_rfind(small, C("l"), uint.MaxValue)));
+        Assert.Equal((16u, 12u), (M.basic_string_find(big, C("fox"), 0), M.basic_string_find(big, C("o"), 11)));
+        Assert.Equal((17u, 12u), (M.basic_string_rfind(big, C("o"), uint.MaxValue), M.basic_string_rfind(big, C("o"), 16)));
         Assert.Equal((uint.MaxValue, uint.MaxValue, uint.MaxValue),
-            (M.cdm(big, C("cat"), 0), M.cdn(small, C("xyz"), uint.MaxValue), M.cdm(big, C("fox"), 17)));
+            (M.basic_string_find(big, C("cat"), 0), M.basic_string_rfind(small, C("xyz"), uint.MaxValue), M.basic_string_find(big, C("fox"), 17)));
     }
 
     [Fact]
@@ -49,48 +49,48 @@ public unsafe class RuntimeTests
     {
         const string longText = "longer than fifteen chars";
         var a = S("");
-        Assert.True(a == M.dfi(a, S(longText)));
+        Assert.True(a == M.basic_string_operator_assign(a, S(longText)));
         Assert.Equal(longText, Str(a));
-        Assert.True(a == M.dfi(a, a));
+        Assert.True(a == M.basic_string_operator_assign(a, a));
         Assert.Equal(longText, Str(a));
         var b = S("xyz");
-        M.dfi(b, S("abc"));
+        M.basic_string_operator_assign(b, S("abc"));
         Assert.Equal("abc", Str(b));
-        Assert.True(M.ced(b, S("abc")) && M.ced(a, S(longText)) && M.ced(S(""), S("")));
-        Assert.False(M.ced(b, S("abd")) || M.ced(b, S("abcd")) || M.ced(a, S("longer than fifteen charZ")));
+        Assert.True(M.basic_string_operator_equal(b, S("abc")) && M.basic_string_operator_equal(a, S(longText)) && M.basic_string_operator_equal(S(""), S("")));
+        Assert.False(M.basic_string_operator_equal(b, S("abd")) || M.basic_string_operator_equal(b, S("abcd")) || M.basic_string_operator_equal(a, S("longer than fifteen charZ")));
     }
 
     [Fact]
     public void SectionVectorResizeAndAllocation()
     {
-        var v = New<std.eg>();
+        var v = New<std.vector_section>();
         var tag = New<std._Value_init_tag>();
         int Size() => (v->_Mylast - v->_Myfirst) / 36;
         int Cap() => (v->_Myend - v->_Myfirst) / 36;
-        M.cdy(v, 2, tag);
+        M.vector_section_resize(v, 2, tag);
         Assert.Equal((2, 2), (Size(), Cap()));
-        Assert.Equal(15, ((std.az*)(v->_Myfirst + 36))->_Myres);
-        M.bif((std.az*)v->_Myfirst, C("first"), 5);
-        M.cdy(v, 5, tag); // 2 * 1.5 = 3 is short of 5
+        Assert.Equal(15, ((std.basic_string*)(v->_Myfirst + 36))->_Myres);
+        M.basic_string_assign((std.basic_string*)v->_Myfirst, C("first"), 5);
+        M.vector_section_resize(v, 5, tag); // 2 * 1.5 = 3 is short of 5
         Assert.Equal((5, 5), (Size(), Cap()));
-        M.cdy(v, 6, tag); // 5 + 2 = 7
+        M.vector_section_resize(v, 6, tag); // 5 + 2 = 7
         Assert.Equal((6, 7), (Size(), Cap()));
         int first = v->_Myfirst;
-        M.cdy(v, 7, tag);
+        M.vector_section_resize(v, 7, tag);
         Assert.Equal((7, first), (Size(), v->_Myfirst));
-        Assert.Equal(15, ((std.az*)(first + 6 * 36))->_Myres);
-        M.cdy(v, 1, tag);
+        Assert.Equal(15, ((std.basic_string*)(first + 6 * 36))->_Myres);
+        M.vector_section_resize(v, 1, tag);
         Assert.Equal((1, 7, first), (Size(), Cap(), v->_Myfirst));
-        Assert.Equal("first", Str((std.az*)first));
-        Assert.True(M.ceo((std.ej*)v, 0) == null);
-        Assert.True(((nint)M.ceo((std.ej*)v, 200) & 31) == 0); // 7200 bytes: the aligned allocator
-        Assert.ThrowsAny<Exception>(() => M.ceo((std.ej*)v, 119304648));
+        Assert.Equal("first", Str((std.basic_string*)first));
+        Assert.True(M.allocator_section_allocate((std.allocator_section*)v, 0) == null);
+        Assert.True(((nint)M.allocator_section_allocate((std.allocator_section*)v, 200) & 31) == 0); // 7200 bytes: the aligned allocator
+        Assert.ThrowsAny<Exception>(() => M.allocator_section_allocate((std.allocator_section*)v, 119304648));
     }
 
     [Fact]
     public void PointerArrayGrowth()
     {
-        var a = New<gq>();
+        var a = New<PointerArray>();
         Assert.True(M.SetPointerArraySize(a, 3, 16));
         Assert.Equal((16, 3), (a->m_nMaxSize, a->m_nSize));
         int* d = (int*)a->m_pData;
@@ -112,13 +112,13 @@ public unsafe class RuntimeTests
     [Fact]
     public void InstructionArrayGrowthAndReset()
     {
-        var g = New<gm>();
+        var g = New<CAtlRegExp>();
         var a = &g->m_Instructions;
         Assert.True(M.SetInstructionArraySize(a, 3, 4));
         Assert.Equal(4, a->m_nMaxSize);
-        ((gm.INSTRUCTION*)a->m_pData)[2] = new gm.INSTRUCTION { a = 5, b = 6 };
+        ((CAtlRegExp.INSTRUCTION*)a->m_pData)[2] = new CAtlRegExp.INSTRUCTION { a = 5, b = 6 };
         M.SetInstructionArraySize(a, 5, -1);
-        Assert.Equal((8, 5, 6), (a->m_nMaxSize, a->m_nSize, ((gm.INSTRUCTION*)a->m_pData)[2].b));
+        Assert.Equal((8, 5, 6), (a->m_nMaxSize, a->m_nSize, ((CAtlRegExp.INSTRUCTION*)a->m_pData)[2].b));
         M.SetInstructionArraySize(a, 9, 0);
         Assert.Equal(12, a->m_nMaxSize);
         g->m_nCount = 3; g->m_n20 = 4; g->m_n24 = 5;
@@ -168,10 +168,10 @@ public unsafe class RuntimeTests
     [Fact]
     public void FileBufPutBack()
     {
-        var f = New<gn>();
-        var b = (std.bg*)f;
+        var f = New<basic_filebuf>();
+        var b = (std.basic_streambuf*)f;
         var buf = C("abc");
-        M.dbg(b, buf, buf + 2, buf + 3);
+        M.basic_streambuf_setg(b, buf, buf + 2, buf + 3);
         Assert.Equal(-1, M.FileBufPutBackFail(f, 'x')); // no FILE, previous byte differs
         Assert.Equal((int)(buf + 2), b->_Gnext);
         Assert.Equal(((int)'b', (int)buf + 1), (M.FileBufPutBackFail(f, 'b'), b->_Gnext));
@@ -218,10 +218,10 @@ public unsafe class RuntimeTests
         Assert.Equal((32, 32), (Off(w, &w->m_hWnd), Off(v, &v->m_hWnd)));
         var gps = New<CGpsData>();
         int one = 1;
-        M.cac(gps, &one);
+        M.CGpsData_SetValid(gps, &one);
         Assert.Equal(1, gps->m_bValid);
     }
 
-    static string T(void* p) => new string(M.cyq((ATL.bi*)p));
+    static string T(void* p) => new string(M.CSimpleStringT_GetString((ATL.CSimpleStringT*)p));
     static int Off(void* o, void* f) => (int)((byte*)f - (byte*)o);
 }

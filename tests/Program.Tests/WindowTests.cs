@@ -12,7 +12,7 @@ public unsafe class WindowTests
 {
     const string Rmc = "$GPRMC,123519,A,4807.038,N,01131.000,E,022.4,084.4,131226,003.1,W*6A";
 
-    static void Set(void* cstring, string text) => Module1.cyn((ATL.ay*)cstring, text);
+    static void Set(void* cstring, string text) => Module1.CStringT_operator_assign((ATL.CStringT*)cstring, text);
 
     [Fact]
     public void StartShowsFrameMenuFormViewAndStatusBar()
@@ -221,7 +221,7 @@ public unsafe class WindowTests
     public void ArchiveTransmissionDialogLoadsEnablesAndStoresTheSwitches()
     {
         Doc->m_bTransmitObservationsEnabled = 0;
-        var dlg = (CArchiveTransmissionDlg*)Open((CDialog*)Ui(() => (nint)Module1.CArchiveTransmissionDlg_startgenericbuilt(
+        var dlg = (CArchiveTransmissionDlg*)Open((CDialog*)Ui(() => (nint)Module1.CArchiveTransmissionDlg_Construct(
             (CArchiveTransmissionDlg*)Module1.@new((uint)sizeof(CArchiveTransmissionDlg)), Doc)), Module1.IDD_ARCHIVE_TRANSMISSION);
         Until(() => Item(dlg->_Base.m_hWnd, 1501).Text != "");
         Ui(() =>
@@ -243,7 +243,7 @@ public unsafe class WindowTests
     {
         var dlg = Ui(() =>
         {
-            var d = Module1.CFilesLocationDlg_startgenericbuilt((CFilesLocationDlg*)Module1.@new((uint)sizeof(CFilesLocationDlg)));
+            var d = Module1.CFilesLocationDlg_Construct((CFilesLocationDlg*)Module1.@new((uint)sizeof(CFilesLocationDlg)));
             Module1.CFilesLocationDlg_SetTransmissionQueueDirectory(d, (ATL.CString*)((nint)Module1.AfxGetApp() + 244));
             Module1.CFilesLocationDlg_SetArchivedObservationsDirectory(d, &Doc->m_sArchivedObservationsDirectory);
             return (nint)d;
@@ -297,7 +297,7 @@ public unsafe class WindowTests
     public void SetupDataSourceDialogChecksTheSourceTabAndMovesIt()
     {
         var view = WeatherView;
-        var dlg = (CSetupDataSourceDlg*)Open((CDialog*)Ui(() => (nint)Module1.CSetupDataSourceDlg_startgenericbuilt(
+        var dlg = (CSetupDataSourceDlg*)Open((CDialog*)Ui(() => (nint)Module1.CSetupDataSourceDlg_Construct(
             (CSetupDataSourceDlg*)Module1.@new((uint)sizeof(CSetupDataSourceDlg)), view)), Module1.IDD_SETUP_DATA_SOURCE);
         bool[] Tabs() => Enumerable.Range(1001, 6).Select(id => ((CheckBox)Item(dlg->m_hWnd, id)).Checked).ToArray();
         Ui(() =>
@@ -321,7 +321,7 @@ public unsafe class WindowTests
     public void AboutDialogShowsNameVersionAndClass()
     {
         var app = Module1.AfxGetApp();
-        var dlg = Open((CDialog*)Ui(() => (nint)Module1.CAboutDlg_startgenericbuilt((CAboutDlg*)Module1.@new((uint)sizeof(CAboutDlg)), (CAmverSeasApp*)app)), Module1.IDD_ABOUTBOX);
+        var dlg = Open((CDialog*)Ui(() => (nint)Module1.CAboutDlg_Construct((CAboutDlg*)Module1.@new((uint)sizeof(CAboutDlg)), (CAmverSeasApp*)app)), Module1.IDD_ABOUTBOX);
         Ui(() =>
         {
             Assert.Equal(new[] { "AX Weather Station", Text((void*)((nint)app + 268)), "CAXWeatherStationApp" },
