@@ -290,8 +290,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void FreeGCHandle(GcRoot* b)
     {
-        nint tmpValue = new IntPtr(*(int*)b);
-        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)tmpValue;
+        System.Runtime.InteropServices.GCHandle handle = (System.Runtime.InteropServices.GCHandle)new IntPtr(*(int*)b);
         handle.Free();
         *(int*)b = 0;
     }
@@ -545,7 +544,7 @@ internal partial class Module1
             if (!CSimpleStringT_IsEmpty(initialPath))
             {
                 int pathText = CSimpleStringT_GetString(initialPath);
-                SendMessageA(hwnd, 1126u, 1u, pathText);
+                SendMessageA(hwnd, BFFM_SETSELECTIONA, 1u, pathText);
             }
         }
 
@@ -614,7 +613,7 @@ internal partial class Module1
     {
         // The name is matched the way Process.GetProcessesByName does it, without the ".exe"
         // extension. A result of 0 means no matching process is running.
-        return Process.GetProcessesByName((new string(CSimpleStringT_GetString((CSimpleStringT*)processName)))).Length;
+        return Process.GetProcessesByName(new string(CSimpleStringT_GetString((CSimpleStringT*)processName))).Length;
     }
 
     internal static unsafe void ProjectPosition(double lat1, double lon1, double speed, double bearing, double time, double* lat2, double* lon2)

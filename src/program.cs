@@ -79,8 +79,7 @@ internal unsafe partial class Module1
 
     public static uint _ThreadRead(void* lpArg)
     {
-        CSerialEx* csE = (CSerialEx*)lpArg;
-        return _ThreadRead(csE);
+        return _ThreadRead((CSerialEx*)lpArg);
     }
 
     public static int CSerialWnd_Close(CSerialWnd* objptr)
@@ -92,11 +91,10 @@ internal unsafe partial class Module1
 
     public static void CSerialWnd_OnEvent(CSerialWnd* objptr, CSerial.EEvent eEvent, CSerial.EError eError)
     {
-        var csw = objptr;
         // wParam packs the error into the high word and the event into the low word, each
         // truncated to 16 bits; for example, error 3 with event 1 gives 0x00030001. PostMessage
         // returns without waiting, so the receiver sees a snapshot of these two values.
-        PostMessageA(csw->m_hwndDest, (uint)csw->m_nComMsg, (uint)(ushort)(int)eError << 16 | (ushort)(int)eEvent, csw->m_lParam);
+        PostMessageA(objptr->m_hwndDest, (uint)objptr->m_nComMsg, (uint)(ushort)eError << 16 | (ushort)eEvent, objptr->m_lParam);
     }
 
     public static CAdminDataProvider* CAdminDataProvider_Construct(CAdminDataProvider* objptr)
@@ -130,7 +128,7 @@ internal unsafe partial class Module1
         GCHandle handle = (GCHandle)new IntPtr(*(int*)root);
         // Setting Target replaces the object the existing handle refers to; no new handle is
         // allocated, so the handle made by GcRoot_Construct must exist before this is called.
-        handle.Target = (object)value;
+        handle.Target = value;
         return root;
     }
 
@@ -144,21 +142,21 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     public static bool CSQLiteDataProvider_DataProviderIsDataBaseFileAvailable(CSQLiteDataProvider* objptr) =>
         File.Exists(GcRoot_GetTarget(
-            (GcRoot*)&objptr->m_sDataBaseFullPathName));
+            &objptr->m_sDataBaseFullPathName));
 
     public static void CSQLiteDataProvider_DataProviderSetDataBaseFileName(CSQLiteDataProvider* objptr,
         string sDataBasePath)
     {
         GcRoot_SetTarget(
-            (GcRoot*)&objptr->m_sDataBaseFullPathName, sDataBasePath);
+            &objptr->m_sDataBaseFullPathName, sDataBasePath);
         // The connection string is rebuilt from the stored full path every time the path changes,
         // so the two fields stay consistent; for example, a path of C:\db\x.db gives "Data
         // Source=C:\db\x.db".
         GcRoot_SetTarget(
-            (GcRoot*)&objptr->m_sDataBaseDataProviderSource,
+            &objptr->m_sDataBaseDataProviderSource,
             "Data Source=" +
             GcRoot_GetTarget(
-                (GcRoot*)&objptr->m_sDataBaseFullPathName));
+                &objptr->m_sDataBaseFullPathName));
     }
 
     /// <summary>
@@ -177,23 +175,23 @@ internal unsafe partial class Module1
         {
             connection = new SQLiteConnection(
                 GcRoot_GetTarget(
-                    (GcRoot*)&objptr->m_sDataBaseDataProviderSource));
+                    &objptr->m_sDataBaseDataProviderSource));
             connection.Open();
             connection.Close();
             if (connection != null)
-                ((IDisposable)connection).Dispose();
+                connection.Dispose();
         }
         catch (Exception ex)
         {
             flag = false;
             GcRoot_SetTarget((GcRoot*)objptr, ex.Message);
-            if ((object)ex is IDisposable disposable)
+            if (ex is IDisposable disposable)
                 disposable.Dispose();
             // On failure the connection is closed and disposed only if it reached the Open state.
             if (connection != null && connection.State == ConnectionState.Open)
             {
                 connection.Close();
-                ((IDisposable)connection).Dispose();
+                connection.Dispose();
             }
         }
 
@@ -217,18 +215,18 @@ internal unsafe partial class Module1
         {
             connection = new SQLiteConnection(
                 GcRoot_GetTarget(
-                    (GcRoot*)&objptr->m_sDataBaseDataProviderSource));
+                    &objptr->m_sDataBaseDataProviderSource));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
             reader = command.ExecuteReader();
-            dataTable.Load((IDataReader)reader);
+            dataTable.Load(reader);
             reader.Close();
             connection.Close();
             if (connection != null)
-                ((IDisposable)connection).Dispose();
+                connection.Dispose();
             if (command != null)
-                ((IDisposable)command).Dispose();
+                command.Dispose();
         }
         catch (Exception ex)
         {
@@ -236,7 +234,7 @@ internal unsafe partial class Module1
             // exception. The new Exception carries only that text; the original type and stack
             // trace are not kept.
             var message = ex.Message;
-            if ((object)ex is IDisposable disposable)
+            if (ex is IDisposable disposable)
                 disposable.Dispose();
             // The reader is closed before the connection, so that closing the connection does not
             // happen while a reader still depends on it.
@@ -245,11 +243,11 @@ internal unsafe partial class Module1
             if (connection != null && connection.State == ConnectionState.Open)
             {
                 connection.Close();
-                ((IDisposable)connection).Dispose();
+                connection.Dispose();
             }
 
             if (command != null)
-                ((IDisposable)command).Dispose();
+                command.Dispose();
 
             throw new Exception(message);
         }
@@ -287,18 +285,18 @@ internal unsafe partial class Module1
         CArchiveTransmissionDlg* objptr,
         CDataExchange* pDX)
     {
-        DDX_Check(pDX, 1031, (int*)&objptr->m_bArchiveObservationsEnabled);
-        DDX_Check(pDX, 1041, (int*)&objptr->m_bTransmitObservationsEnabled);
-        DDX_Control(pDX, 1501, (CWnd*)&objptr->m_ctrlButtonTransmissionQueueDirectoryDetails);
-        DDX_Text(pDX, 1501, (ATL.CString*)&objptr->m_sTransmissionQueueDirectory);
-        DDX_Control(pDX, 1500, (CWnd*)&objptr->m_ctrlTransmissionQueueDirectory);
-        DDX_Control(pDX, 1504, (CWnd*)&objptr->m_ctrlButtonObservationsDirectoryDetails);
-        DDX_Text(pDX, 1504, (ATL.CString*)&objptr->m_sArchivedObservationsDirectory);
-        DDX_Control(pDX, 1506, (CWnd*)&objptr->m_ctrlArchivedObservationsDirectory);
-        DDX_Control(pDX, 1502, (CWnd*)&objptr->m_ctrlButtonTransmissionLogDirectoryDetails);
-        DDX_Text(pDX, 1502, (ATL.CString*)&objptr->m_sTransmissionLogDirectory);
-        DDX_Control(pDX, 1503, (CWnd*)&objptr->m_ctrlTransmissionLogDirectory);
-        DDX_Control(pDX, 1032, (CWnd*)&objptr->m_ctrlTransmitWeatherStationObservationsMessage);
+        DDX_Check(pDX, 1031, &objptr->m_bArchiveObservationsEnabled);
+        DDX_Check(pDX, 1041, &objptr->m_bTransmitObservationsEnabled);
+        DDX_Control(pDX, 1501, &objptr->m_ctrlButtonTransmissionQueueDirectoryDetails);
+        DDX_Text(pDX, 1501, &objptr->m_sTransmissionQueueDirectory);
+        DDX_Control(pDX, 1500, &objptr->m_ctrlTransmissionQueueDirectory);
+        DDX_Control(pDX, 1504, &objptr->m_ctrlButtonObservationsDirectoryDetails);
+        DDX_Text(pDX, 1504, &objptr->m_sArchivedObservationsDirectory);
+        DDX_Control(pDX, 1506, &objptr->m_ctrlArchivedObservationsDirectory);
+        DDX_Control(pDX, 1502, &objptr->m_ctrlButtonTransmissionLogDirectoryDetails);
+        DDX_Text(pDX, 1502, &objptr->m_sTransmissionLogDirectory);
+        DDX_Control(pDX, 1503, &objptr->m_ctrlTransmissionLogDirectory);
+        DDX_Control(pDX, 1032, &objptr->m_ctrlTransmitWeatherStationObservationsMessage);
     }
 
     public static AFX_MSGMAP* ArchiveTransmissionDlg_GetMessageMap(CArchiveTransmissionDlg* objptr)
@@ -314,9 +312,9 @@ internal unsafe partial class Module1
         CWnd_UpdateData((CWnd*)objptr, 1);
         CArchiveTransmissionDlg_EnableControls(objptr);
         CAXWeatherStationDoc_SetArchiveObservationsEnabled((CAXWeatherStationDoc*)objptr->m_pDoc,
-            (int*)&objptr->m_bArchiveObservationsEnabled);
+            &objptr->m_bArchiveObservationsEnabled);
         CAXWeatherStationDoc_SetTransmitObservationsEnabled((CAXWeatherStationDoc*)objptr->m_pDoc,
-            (int*)&objptr->m_bTransmitObservationsEnabled);
+            &objptr->m_bTransmitObservationsEnabled);
         CArchiveTransmissionDlg_DisplayTransmitObservationStatusToOperator(objptr);
         CDialog_OnOK((CDialog*)objptr);
     }
@@ -348,8 +346,7 @@ internal unsafe partial class Module1
         }
         else
         {
-            var hwNd = (HWND__*)pwndDest->m_hWnd;
-            hwndDest = hwNd;
+            hwndDest = pwndDest->m_hWnd;
         }
 
         return CSerialWnd_Open((CSerialWnd*)objptr, lpszDevice, hwndDest,
@@ -453,8 +450,7 @@ internal unsafe partial class Module1
         uint wParam,
         int lParam)
     {
-        var csword = objptr;
-        return PostMessageA(csword->m_hWnd, message, wParam, lParam);
+        return PostMessageA(objptr->m_hWnd, message, wParam, lParam);
     }
 
     public static int CFormView_get_accChild(CFormView* objptr, tagVARIANT varChild, IDispatch** ppdispChild) =>
@@ -529,113 +525,113 @@ internal unsafe partial class Module1
         CAXWeatherStationView* objptr,
         CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1023, (CWnd*)&objptr->m_ctrlMsgBarCC);
-        DDX_Text(pDX, 1023, (ATL.CString*)&objptr->m_sMsgBarCC);
-        DDX_Control(pDX, 1033, (CWnd*)&objptr->m_ctrlSystemDateAndTimeHeading);
-        DDX_Text(pDX, 1033, (ATL.CString*)&objptr->m_sSystemDateAndTime);
-        DDX_Control(pDX, 1036, (CWnd*)&objptr->m_ctrlWeatherStationDateAndTimeHeading);
-        DDX_Text(pDX, 1036, (ATL.CString*)&objptr->m_sWeatherStationDateAndTime);
-        DDX_Control(pDX, 1037, (CWnd*)&objptr->m_ctrlAmverSeasDateAndTimeHeading);
-        DDX_Text(pDX, 1037, (ATL.CString*)&objptr->m_sAmverSeasDateAndTime);
-        DDX_Check(pDX, 1007, (int*)&objptr->m_bMetStationWSC);
-        DDX_Check(pDX, 1015, (int*)&objptr->m_bMetStationPLB);
-        DDX_Check(pDX, 1017, (int*)&objptr->m_bMetStationWMO);
-        DDX_Check(pDX, 1019, (int*)&objptr->m_bMetStationWXT);
-        DDX_Check(pDX, 1021, (int*)&objptr->m_bSensorPTU300);
-        DDX_Check(pDX, 1024, (int*)&objptr->m_bSensorWindSpeedAndDirection);
-        DDX_Check(pDX, 1032, (int*)&objptr->m_bDataLogging);
-        DDX_Check(pDX, 1035, (int*)&objptr->m_bSystemCheck);
-        DDX_Check(pDX, 1040, (int*)&objptr->m_bReportIndicator);
-        DDX_Check(pDX, 1026, (int*)&objptr->m_bGpsGprmcSentenceUtcTime);
-        DDX_Check(pDX, 1038, (int*)&objptr->m_bLocalTimeIsSystemTime);
-        DDX_Control(pDX, 1043, (CWnd*)&objptr->m_ctrlSetupOffsetOfStationFromanotherSource);
-        DDX_Control(pDX, 1029, (CWnd*)&objptr->m_ctrlSystemDateAndTime);
-        DDX_Text(pDX, 1029, (ATL.CString*)&objptr->m_sSystemDateAndTimeDisplay);
-        DDX_Control(pDX, 1031, (CWnd*)&objptr->m_ctrlWeatherStationDateAndTime);
-        DDX_Text(pDX, 1031, (ATL.CString*)&objptr->m_sWeatherStationDateAndTimeDisplay);
-        DDX_Control(pDX, 1051, (CWnd*)&objptr->m_ctrlTransmissionCount);
-        DDX_Text(pDX, 1051, (ATL.CString*)&objptr->m_sTransmissionCount);
-        DDX_Control(pDX, 1056, (CWnd*)&objptr->m_ctrlCurrentObservationDateAndTime);
-        DDX_Text(pDX, 1056, (ATL.CString*)&objptr->m_sCurrentObservationDateAndTime);
-        DDX_Control(pDX, 1055, (CWnd*)&objptr->m_ctrlTimeEditing);
-        DDX_Text(pDX, 1055, (ATL.CString*)&objptr->m_sTimeEditing);
-        DDX_Control(pDX, 1058, (CWnd*)&objptr->m_ctrlDateEditing);
-        DDX_Text(pDX, 1058, (ATL.CString*)&objptr->m_sDateEditing);
-        DDX_Control(pDX, 1045, (CWnd*)&objptr->m_ctrlTransmissionCountEditing);
-        DDX_Text(pDX, 1045, (ATL.CString*)&objptr->m_sTransmissionCountEditing);
-        DDX_Control(pDX, 1063, (CWnd*)&objptr->m_ctrlObservationTypeOptions);
-        DDX_Text(pDX, 1063, (ATL.CString*)&objptr->m_ObservationTypeOptions);
-        DDX_Control(pDX, 1064, (CWnd*)&objptr->m_ctrlMeteorologicalObservationTypeOptions);
-        DDX_Text(pDX, 1064, (ATL.CString*)&objptr->m_MeteorologicalObservationTypeOptions);
-        DDX_Control(pDX, 1065, (CWnd*)&objptr->m_ctrlDataSourceNameOptions);
-        DDX_Text(pDX, 1065, (ATL.CString*)&objptr->m_DataSourceNameOptions);
-        DDX_Control(pDX, 1066, (CWnd*)&objptr->m_ctrlDataSourceNameTypeOptions);
-        DDX_Text(pDX, 1066, (ATL.CString*)&objptr->m_DataSourceNameTypeOptions);
-        DDX_Control(pDX, 1067, (CWnd*)&objptr->m_ctrlWeatherStationSerialPortOptions);
-        DDX_Text(pDX, 1067, (ATL.CString*)&objptr->m_WeatherStationSerialPortOptions);
-        DDX_Control(pDX, 1068, (CWnd*)&objptr->m_ctrlWeatherStationSerialPortOptionsBaudRate);
-        DDX_Text(pDX, 1068, (ATL.CString*)&objptr->m_WeatherStationSerialPortOptionsBaudRate);
+        DDX_Control(pDX, 1023, &objptr->m_ctrlMsgBarCC);
+        DDX_Text(pDX, 1023, &objptr->m_sMsgBarCC);
+        DDX_Control(pDX, 1033, &objptr->m_ctrlSystemDateAndTimeHeading);
+        DDX_Text(pDX, 1033, &objptr->m_sSystemDateAndTime);
+        DDX_Control(pDX, 1036, &objptr->m_ctrlWeatherStationDateAndTimeHeading);
+        DDX_Text(pDX, 1036, &objptr->m_sWeatherStationDateAndTime);
+        DDX_Control(pDX, 1037, &objptr->m_ctrlAmverSeasDateAndTimeHeading);
+        DDX_Text(pDX, 1037, &objptr->m_sAmverSeasDateAndTime);
+        DDX_Check(pDX, 1007, &objptr->m_bMetStationWSC);
+        DDX_Check(pDX, 1015, &objptr->m_bMetStationPLB);
+        DDX_Check(pDX, 1017, &objptr->m_bMetStationWMO);
+        DDX_Check(pDX, 1019, &objptr->m_bMetStationWXT);
+        DDX_Check(pDX, 1021, &objptr->m_bSensorPTU300);
+        DDX_Check(pDX, 1024, &objptr->m_bSensorWindSpeedAndDirection);
+        DDX_Check(pDX, 1032, &objptr->m_bDataLogging);
+        DDX_Check(pDX, 1035, &objptr->m_bSystemCheck);
+        DDX_Check(pDX, 1040, &objptr->m_bReportIndicator);
+        DDX_Check(pDX, 1026, &objptr->m_bGpsGprmcSentenceUtcTime);
+        DDX_Check(pDX, 1038, &objptr->m_bLocalTimeIsSystemTime);
+        DDX_Control(pDX, 1043, &objptr->m_ctrlSetupOffsetOfStationFromanotherSource);
+        DDX_Control(pDX, 1029, &objptr->m_ctrlSystemDateAndTime);
+        DDX_Text(pDX, 1029, &objptr->m_sSystemDateAndTimeDisplay);
+        DDX_Control(pDX, 1031, &objptr->m_ctrlWeatherStationDateAndTime);
+        DDX_Text(pDX, 1031, &objptr->m_sWeatherStationDateAndTimeDisplay);
+        DDX_Control(pDX, 1051, &objptr->m_ctrlTransmissionCount);
+        DDX_Text(pDX, 1051, &objptr->m_sTransmissionCount);
+        DDX_Control(pDX, 1056, &objptr->m_ctrlCurrentObservationDateAndTime);
+        DDX_Text(pDX, 1056, &objptr->m_sCurrentObservationDateAndTime);
+        DDX_Control(pDX, 1055, &objptr->m_ctrlTimeEditing);
+        DDX_Text(pDX, 1055, &objptr->m_sTimeEditing);
+        DDX_Control(pDX, 1058, &objptr->m_ctrlDateEditing);
+        DDX_Text(pDX, 1058, &objptr->m_sDateEditing);
+        DDX_Control(pDX, 1045, &objptr->m_ctrlTransmissionCountEditing);
+        DDX_Text(pDX, 1045, &objptr->m_sTransmissionCountEditing);
+        DDX_Control(pDX, 1063, &objptr->m_ctrlObservationTypeOptions);
+        DDX_Text(pDX, 1063, &objptr->m_ObservationTypeOptions);
+        DDX_Control(pDX, 1064, &objptr->m_ctrlMeteorologicalObservationTypeOptions);
+        DDX_Text(pDX, 1064, &objptr->m_MeteorologicalObservationTypeOptions);
+        DDX_Control(pDX, 1065, &objptr->m_ctrlDataSourceNameOptions);
+        DDX_Text(pDX, 1065, &objptr->m_DataSourceNameOptions);
+        DDX_Control(pDX, 1066, &objptr->m_ctrlDataSourceNameTypeOptions);
+        DDX_Text(pDX, 1066, &objptr->m_DataSourceNameTypeOptions);
+        DDX_Control(pDX, 1067, &objptr->m_ctrlWeatherStationSerialPortOptions);
+        DDX_Text(pDX, 1067, &objptr->m_WeatherStationSerialPortOptions);
+        DDX_Control(pDX, 1068, &objptr->m_ctrlWeatherStationSerialPortOptionsBaudRate);
+        DDX_Text(pDX, 1068, &objptr->m_WeatherStationSerialPortOptionsBaudRate);
         // Control 1067 is bound a second time to the same member, so exchange with it happens
         // twice in each pass.
-        DDX_Control(pDX, 1067, (CWnd*)&objptr->m_ctrlWeatherStationSerialPortOptions);
-        DDX_Text(pDX, 1067, (ATL.CString*)&objptr->m_WeatherStationSerialPortOptions);
-        DDX_Control(pDX, 1069, (CWnd*)&objptr->m_ctrlWeatherStationSerialPortOptionsParity);
-        DDX_Text(pDX, 1069, (ATL.CString*)&objptr->m_WeatherStationSerialPortOptionsParity);
-        DDX_Control(pDX, 1070, (CWnd*)&objptr->m_ctrlWeatherStationSerialPortOptionsDataBits);
-        DDX_Text(pDX, 1070, (ATL.CString*)&objptr->m_WeatherStationSerialPortOptionsDataBits);
-        DDX_Control(pDX, 1071, (CWnd*)&objptr->m_ctrlWeatherStationSerialPortOptionsStopBits);
-        DDX_Text(pDX, 1071, (ATL.CString*)&objptr->m_WeatherStationSerialPortOptionsStopBits);
-        DDX_Control(pDX, 1072, (CWnd*)&objptr->m_ctrlWeatherStationSerialPortOptionsMinInterval);
-        DDX_Text(pDX, 1072, (ATL.CString*)&objptr->m_WeatherStationSerialPortOptionsMinInterval);
-        DDX_Control(pDX, 1075, (CWnd*)&objptr->m_ctrlSetupStationNameOptions);
-        DDX_Text(pDX, 1075, (ATL.CString*)&objptr->m_SetupStationNameOptions);
-        DDX_Control(pDX, 1073, (CWnd*)&objptr->m_ctrlSetupStationIdNumberOptions);
-        DDX_Text(pDX, 1073, (ATL.CString*)&objptr->m_SetupStationIdNumberOptions);
-        DDX_Control(pDX, 1074, (CWnd*)&objptr->m_ctrlSetupStationGpsOptions);
-        DDX_Text(pDX, 1074, (ATL.CString*)&objptr->m_SetupStationGpsOptions);
-        DDX_Control(pDX, 1076, (CWnd*)&objptr->m_ctrlSetupTimeZoneOptions);
-        DDX_Text(pDX, 1076, (ATL.CString*)&objptr->m_SetupTimeZoneOptions);
-        DDX_Control(pDX, 1077, (CWnd*)&objptr->m_ctrlSetupReportIndicatorOptions);
-        DDX_Text(pDX, 1077, (ATL.CString*)&objptr->m_SetupReportIndicatorOptions);
-        DDX_Control(pDX, 1078, (CWnd*)&objptr->m_ctrlSetupLocalTimeIsSystemTimeOptions);
-        DDX_Text(pDX, 1078, (ATL.CString*)&objptr->m_SetupLocalTimeIsSystemTimeOptions);
-        DDX_Control(pDX, 1079, (CWnd*)&objptr->m_ctrlSetupAmverTimeServerOptions);
-        DDX_Text(pDX, 1079, (ATL.CString*)&objptr->m_SetupAmverTimeServerOptions);
-        DDX_Control(pDX, 1009, (CWnd*)&objptr->m_ctrlButtonWeatherStationSerialPortOptions);
-        DDX_Text(pDX, 1009, (ATL.CString*)&objptr->m_sWeatherStationSerialPortOptions);
-        DDX_Control(pDX, 1010, (CWnd*)&objptr->m_ctrlButtonDataSourceNameOptions);
-        DDX_Text(pDX, 1010, (ATL.CString*)&objptr->m_sDataSourceNameOptions);
-        DDX_Control(pDX, 1011, (CWnd*)&objptr->m_ctrlButtonDataSourceNameTypeOptions);
-        DDX_Text(pDX, 1011, (ATL.CString*)&objptr->m_sDataSourceNameTypeOptions);
-        DDX_Control(pDX, 1012, (CWnd*)&objptr->m_ctrlButtonObservationTypeOptions);
-        DDX_Text(pDX, 1012, (ATL.CString*)&objptr->m_sObservationTypeOptions);
-        DDX_Control(pDX, 1013, (CWnd*)&objptr->m_ctrlButtonMeteorologicalObservationTypePressureOptions);
-        DDX_Text(pDX, 1013, (ATL.CString*)&objptr->m_sMeteorologicalObservationTypeOptions);
-        DDX_Control(pDX, 1014, (CWnd*)&objptr->m_ctrlButtonMeteorologicalObservationTypeSoundingOptions);
-        DDX_Text(pDX, 1014, (ATL.CString*)&objptr->m_sMeteorologicalObservationTypeSoundingOptions);
-        DDX_Control(pDX, 1028, (CWnd*)&objptr->m_ctrlButtonSetupSetToDefaultConfiguration);
-        DDX_Text(pDX, 1028, (ATL.CString*)&objptr->m_sSetupSetToDefaultConfiguration);
-        DDX_Control(pDX, 1008, (CWnd*)&objptr->m_ctrlButtonStationNameOptions);
-        DDX_Text(pDX, 1008, (ATL.CString*)&objptr->m_sStationNameOptions);
-        DDX_Control(pDX, 1016, (CWnd*)&objptr->m_ctrlButtonWeatherStationSerialPortOptionsMinInterval);
-        DDX_Text(pDX, 1016, (ATL.CString*)&objptr->m_sWeatherStationSerialPortOptionsMinInterval);
-        DDX_Control(pDX, 1018, (CWnd*)&objptr->m_ctrlButtonReportIndicatorOptions);
-        DDX_Text(pDX, 1018, (ATL.CString*)&objptr->m_sReportIndicatorOptions);
-        DDX_Control(pDX, 1020, (CWnd*)&objptr->m_ctrlButtonLocalTimeIsSystemTimeOptions);
-        DDX_Text(pDX, 1020, (ATL.CString*)&objptr->m_sLocalTimeIsSystemTimeOptions);
-        DDX_Control(pDX, 1022, (CWnd*)&objptr->m_ctrlButtonAmverTimeServerOptions);
-        DDX_Text(pDX, 1022, (ATL.CString*)&objptr->m_sAmverTimeServerOptions);
-        DDX_Control(pDX, 1025, (CWnd*)&objptr->m_ctrlButtonStationGpsOptions);
-        DDX_Text(pDX, 1025, (ATL.CString*)&objptr->m_sStationGpsOptions);
-        DDX_Control(pDX, 1027, (CWnd*)&objptr->m_ctrlButtonTimeZoneOptions);
-        DDX_Text(pDX, 1027, (ATL.CString*)&objptr->m_sTimeZoneOptions);
-        DDX_Control(pDX, 1499, (CWnd*)&objptr->m_ctrlButtonStationIdNumberOptions);
-        DDX_Text(pDX, 1499, (ATL.CString*)&objptr->m_sStationIdNumberOptions);
-        DDX_Control(pDX, 1039, (CWnd*)&objptr->m_ctrlButtonLocalDateAndTimeOptions);
-        DDX_Text(pDX, 1039, (ATL.CString*)&objptr->m_sLocalDateAndTimeOptions);
-        DDX_Control(pDX, 1041, (CWnd*)&objptr->m_ctrlButtonLocalDateAndTimeEdit);
-        DDX_Text(pDX, 1041, (ATL.CString*)&objptr->m_sLocalDateAndTimeOptionsEdit);
-        DDX_Check(pDX, 1505, (int*)&objptr->m_OffSet);
+        DDX_Control(pDX, 1067, &objptr->m_ctrlWeatherStationSerialPortOptions);
+        DDX_Text(pDX, 1067, &objptr->m_WeatherStationSerialPortOptions);
+        DDX_Control(pDX, 1069, &objptr->m_ctrlWeatherStationSerialPortOptionsParity);
+        DDX_Text(pDX, 1069, &objptr->m_WeatherStationSerialPortOptionsParity);
+        DDX_Control(pDX, 1070, &objptr->m_ctrlWeatherStationSerialPortOptionsDataBits);
+        DDX_Text(pDX, 1070, &objptr->m_WeatherStationSerialPortOptionsDataBits);
+        DDX_Control(pDX, 1071, &objptr->m_ctrlWeatherStationSerialPortOptionsStopBits);
+        DDX_Text(pDX, 1071, &objptr->m_WeatherStationSerialPortOptionsStopBits);
+        DDX_Control(pDX, 1072, &objptr->m_ctrlWeatherStationSerialPortOptionsMinInterval);
+        DDX_Text(pDX, 1072, &objptr->m_WeatherStationSerialPortOptionsMinInterval);
+        DDX_Control(pDX, 1075, &objptr->m_ctrlSetupStationNameOptions);
+        DDX_Text(pDX, 1075, &objptr->m_SetupStationNameOptions);
+        DDX_Control(pDX, 1073, &objptr->m_ctrlSetupStationIdNumberOptions);
+        DDX_Text(pDX, 1073, &objptr->m_SetupStationIdNumberOptions);
+        DDX_Control(pDX, 1074, &objptr->m_ctrlSetupStationGpsOptions);
+        DDX_Text(pDX, 1074, &objptr->m_SetupStationGpsOptions);
+        DDX_Control(pDX, 1076, &objptr->m_ctrlSetupTimeZoneOptions);
+        DDX_Text(pDX, 1076, &objptr->m_SetupTimeZoneOptions);
+        DDX_Control(pDX, 1077, &objptr->m_ctrlSetupReportIndicatorOptions);
+        DDX_Text(pDX, 1077, &objptr->m_SetupReportIndicatorOptions);
+        DDX_Control(pDX, 1078, &objptr->m_ctrlSetupLocalTimeIsSystemTimeOptions);
+        DDX_Text(pDX, 1078, &objptr->m_SetupLocalTimeIsSystemTimeOptions);
+        DDX_Control(pDX, 1079, &objptr->m_ctrlSetupAmverTimeServerOptions);
+        DDX_Text(pDX, 1079, &objptr->m_SetupAmverTimeServerOptions);
+        DDX_Control(pDX, 1009, &objptr->m_ctrlButtonWeatherStationSerialPortOptions);
+        DDX_Text(pDX, 1009, &objptr->m_sWeatherStationSerialPortOptions);
+        DDX_Control(pDX, 1010, &objptr->m_ctrlButtonDataSourceNameOptions);
+        DDX_Text(pDX, 1010, &objptr->m_sDataSourceNameOptions);
+        DDX_Control(pDX, 1011, &objptr->m_ctrlButtonDataSourceNameTypeOptions);
+        DDX_Text(pDX, 1011, &objptr->m_sDataSourceNameTypeOptions);
+        DDX_Control(pDX, 1012, &objptr->m_ctrlButtonObservationTypeOptions);
+        DDX_Text(pDX, 1012, &objptr->m_sObservationTypeOptions);
+        DDX_Control(pDX, 1013, &objptr->m_ctrlButtonMeteorologicalObservationTypePressureOptions);
+        DDX_Text(pDX, 1013, &objptr->m_sMeteorologicalObservationTypeOptions);
+        DDX_Control(pDX, 1014, &objptr->m_ctrlButtonMeteorologicalObservationTypeSoundingOptions);
+        DDX_Text(pDX, 1014, &objptr->m_sMeteorologicalObservationTypeSoundingOptions);
+        DDX_Control(pDX, 1028, &objptr->m_ctrlButtonSetupSetToDefaultConfiguration);
+        DDX_Text(pDX, 1028, &objptr->m_sSetupSetToDefaultConfiguration);
+        DDX_Control(pDX, 1008, &objptr->m_ctrlButtonStationNameOptions);
+        DDX_Text(pDX, 1008, &objptr->m_sStationNameOptions);
+        DDX_Control(pDX, 1016, &objptr->m_ctrlButtonWeatherStationSerialPortOptionsMinInterval);
+        DDX_Text(pDX, 1016, &objptr->m_sWeatherStationSerialPortOptionsMinInterval);
+        DDX_Control(pDX, 1018, &objptr->m_ctrlButtonReportIndicatorOptions);
+        DDX_Text(pDX, 1018, &objptr->m_sReportIndicatorOptions);
+        DDX_Control(pDX, 1020, &objptr->m_ctrlButtonLocalTimeIsSystemTimeOptions);
+        DDX_Text(pDX, 1020, &objptr->m_sLocalTimeIsSystemTimeOptions);
+        DDX_Control(pDX, 1022, &objptr->m_ctrlButtonAmverTimeServerOptions);
+        DDX_Text(pDX, 1022, &objptr->m_sAmverTimeServerOptions);
+        DDX_Control(pDX, 1025, &objptr->m_ctrlButtonStationGpsOptions);
+        DDX_Text(pDX, 1025, &objptr->m_sStationGpsOptions);
+        DDX_Control(pDX, 1027, &objptr->m_ctrlButtonTimeZoneOptions);
+        DDX_Text(pDX, 1027, &objptr->m_sTimeZoneOptions);
+        DDX_Control(pDX, 1499, &objptr->m_ctrlButtonStationIdNumberOptions);
+        DDX_Text(pDX, 1499, &objptr->m_sStationIdNumberOptions);
+        DDX_Control(pDX, 1039, &objptr->m_ctrlButtonLocalDateAndTimeOptions);
+        DDX_Text(pDX, 1039, &objptr->m_sLocalDateAndTimeOptions);
+        DDX_Control(pDX, 1041, &objptr->m_ctrlButtonLocalDateAndTimeEdit);
+        DDX_Text(pDX, 1041, &objptr->m_sLocalDateAndTimeOptionsEdit);
+        DDX_Check(pDX, 1505, &objptr->m_OffSet);
     }
 
     public static int CAXWeatherStationView_PreCreateWindow(
@@ -724,21 +720,21 @@ internal unsafe partial class Module1
 
     public static void CFilesLocationDlg_DoDataExchange(CFilesLocationDlg* objptr, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1054, (CWnd*)&objptr->m_ctrlExchangeQueueDirectoryValue);
-        DDX_Text(pDX, 1054, (ATL.CString*)&objptr->m_sTransmissionQueueDirectory);
-        DDX_Control(pDX, 1057, (CWnd*)&objptr->m_ctrlArchivedObservationsDirectoryValue);
-        DDX_Text(pDX, 1057, (ATL.CString*)&objptr->m_sArchivedObservationsDirectory);
+        DDX_Control(pDX, 1054, &objptr->m_ctrlExchangeQueueDirectoryValue);
+        DDX_Text(pDX, 1054, &objptr->m_sTransmissionQueueDirectory);
+        DDX_Control(pDX, 1057, &objptr->m_ctrlArchivedObservationsDirectoryValue);
+        DDX_Text(pDX, 1057, &objptr->m_sArchivedObservationsDirectory);
     }
 
     public static void CFilesLocationDlg_SetTransmissionQueueDirectory(CFilesLocationDlg* objptr, ATL.CString* sTransmissionQueueDirectory)
     {
-        CString_operator_assign((ATL.CString*)&objptr->m_sTransmissionQueueDirectory, sTransmissionQueueDirectory);
+        CString_operator_assign(&objptr->m_sTransmissionQueueDirectory, sTransmissionQueueDirectory);
     }
 
     public static void CFilesLocationDlg_SetArchivedObservationsDirectory(CFilesLocationDlg* objptr,
         ATL.CString* sArchivedObservationsDirectory)
     {
-        CString_operator_assign((ATL.CString*)&objptr->m_sArchivedObservationsDirectory, sArchivedObservationsDirectory);
+        CString_operator_assign(&objptr->m_sArchivedObservationsDirectory, sArchivedObservationsDirectory);
     }
 
     public static uint CFrameWnd_GetHelpId(CFrameWnd* objptr) => (uint)objptr->m_nIDHelp;
@@ -767,7 +763,7 @@ internal unsafe partial class Module1
 
     public static void CMainFrame_SetTime(CMainFrame* objptr, ATL.CTime* tTime)
     {
-        CSeasStatusBar_SetTime((CSeasStatusBar*)&objptr->m_wndStatusBar, tTime);
+        CSeasStatusBar_SetTime(&objptr->m_wndStatusBar, tTime);
     }
 
     public static void
@@ -797,12 +793,12 @@ internal unsafe partial class Module1
 
     public static void CSetupDataSourceDlg_DoDataExchange(CSetupDataSourceDlg* objptr, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1001, (CWnd*)&objptr->m_cTab1);
-        DDX_Control(pDX, 1002, (CWnd*)&objptr->m_cTab2);
-        DDX_Control(pDX, 1003, (CWnd*)&objptr->m_cTab3);
-        DDX_Control(pDX, 1004, (CWnd*)&objptr->m_cTab4);
-        DDX_Control(pDX, 1005, (CWnd*)&objptr->m_cTab5);
-        DDX_Control(pDX, 1006, (CWnd*)&objptr->m_cTab6);
+        DDX_Control(pDX, 1001, &objptr->m_cTab1);
+        DDX_Control(pDX, 1002, &objptr->m_cTab2);
+        DDX_Control(pDX, 1003, &objptr->m_cTab3);
+        DDX_Control(pDX, 1004, &objptr->m_cTab4);
+        DDX_Control(pDX, 1005, &objptr->m_cTab5);
+        DDX_Control(pDX, 1006, &objptr->m_cTab6);
     }
 
     public static AFX_MSGMAP* CSetupDataSourceDlg_GetMessageMap(CSetupDataSourceDlg* objptr)
@@ -815,8 +811,8 @@ internal unsafe partial class Module1
         CDialog_OnInitDialog((CDialog*)objptr);
         // WM_SETICON (128) is sent with wParam 1 to set the large icon and with wParam 0 to set
         // the small icon, both using the same icon handle.
-        SendMessageA(objptr->m_hWnd, 128U, 1U, (int)objptr->m_hIcon);
-        SendMessageA(objptr->m_hWnd, 128U, 0U, (int)objptr->m_hIcon);
+        SendMessageA(objptr->m_hWnd, WM_SETICON, 1U, (int)objptr->m_hIcon);
+        SendMessageA(objptr->m_hWnd, WM_SETICON, 0U, (int)objptr->m_hIcon);
         CSetupDataSourceDlg_InitialiseControls(objptr);
         // UpdateData(0) copies the member values into the controls, so it must come after
         // InitialiseControls has set those values.
@@ -895,48 +891,48 @@ internal unsafe partial class Module1
     public static void CShipsSynopticCodeLocal_SetReportIndicator(CShipsSynopticCodeLocal* objptr,
         ATL.CString* sReportIndicator)
     {
-        CString_operator_assign((ATL.CString*)&objptr->ReportIndicator, sReportIndicator);
+        CString_operator_assign(&objptr->ReportIndicator, sReportIndicator);
     }
 
     public static void CShipsSynopticCodeLocal_SetCallSign(
         CShipsSynopticCodeLocal* objptr,
         ATL.CString* sCallSign)
     {
-        CString_operator_assign((ATL.CString*)&objptr->CallSign, sCallSign);
+        CString_operator_assign(&objptr->CallSign, sCallSign);
     }
 
     public static void CShipsSynopticCodeLocal_SetCodeiw(CShipsSynopticCodeLocal* objptr, ATL.CString* sCodeiw)
     {
-        CString_operator_assign((ATL.CString*)&objptr->Codeiw, sCodeiw);
+        CString_operator_assign(&objptr->Codeiw, sCodeiw);
     }
 
     public static void CShipsSynopticCodeLocal_SetCodeYY(CShipsSynopticCodeLocal* objptr, ATL.CString* sCodeYY)
     {
-        CString_operator_assign((ATL.CString*)&objptr->CodeYY, sCodeYY);
+        CString_operator_assign(&objptr->CodeYY, sCodeYY);
     }
 
     public static void CShipsSynopticCodeLocal_SetCodeGG(CShipsSynopticCodeLocal* objptr, ATL.CString* sCodeGG)
     {
-        CString_operator_assign((ATL.CString*)&objptr->CodeGG, sCodeGG);
+        CString_operator_assign(&objptr->CodeGG, sCodeGG);
     }
 
     public static void CShipsSynopticCodeLocal_SetCode99LaLaLa(CShipsSynopticCodeLocal* objptr, ATL.CString* sCodeLaLaLa)
     {
-        CString_operator_assign((ATL.CString*)&objptr->Code99LaLaLa, sCodeLaLaLa);
+        CString_operator_assign(&objptr->Code99LaLaLa, sCodeLaLaLa);
     }
 
     public static void CShipsSynopticCodeLocal_SetCodeQo(CShipsSynopticCodeLocal* objptr, ATL.CString* sCodeQo)
     {
-        CString_operator_assign((ATL.CString*)&objptr->CodeQo, sCodeQo);
+        CString_operator_assign(&objptr->CodeQo, sCodeQo);
     }
 
     public static void CShipsSynopticCodeLocal_SetCodeLoLoLoLo(CShipsSynopticCodeLocal* objptr, ATL.CString* sCodeLoLoLoLo)
     {
-        CString_operator_assign((ATL.CString*)&objptr->CodeLoLoLoLo, sCodeLoLoLoLo);
+        CString_operator_assign(&objptr->CodeLoLoLoLo, sCodeLoLoLoLo);
     }
 
     public static void CShipsSynopticCodeLocal_SetCodeiR(CShipsSynopticCodeLocal* objptr, ATL.CString* sCodeiR)
     {
-        CString_operator_assign((ATL.CString*)&objptr->CodeiR, sCodeiR);
+        CString_operator_assign(&objptr->CodeiR, sCodeiR);
     }
 }
