@@ -30,7 +30,7 @@ internal partial class Module1
     internal static unsafe void CPerson_SetName(CPerson* b, ATL.CStringT* sName) { CStringT_operator_assign((ATL.CStringT*)((nint)b + 16), sName); }
     internal static unsafe void CPerson_SetEmail(CPerson* b, ATL.CStringT* sEmail) { CStringT_operator_assign((ATL.CStringT*)((nint)b + 20), sEmail); }
     internal static unsafe void CPerson_SetPhone(CPerson* b, ATL.CStringT* sPhone) { CStringT_operator_assign((ATL.CStringT*)((nint)b + 24), sPhone); }
-    internal static unsafe int CSyncObject_Unlock(CSyncObject* b, int A_0, int* A_1) { return 1; }
+    internal static unsafe int CSyncObject_Unlock(CSyncObject* b, int lCount, int* lpPrevCount) { return 1; }
     internal static unsafe int CCriticalSection_Lock(CCriticalSection* b, uint dwTimeout) { EnterCriticalSection((_RTL_CRITICAL_SECTION*)((nint)b + 8)); return 1; }
     internal static unsafe int CCriticalSection_Unlock(CCriticalSection* b) { LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)b + 8)); return 1; }
     internal static unsafe void CReportFile_SetPcDate(CReportFile* b, ATL.CStringT* sPcDate) { CStringT_operator_assign((ATL.CStringT*)((nint)b + 20), sPcDate); }
@@ -205,14 +205,14 @@ internal partial class Module1
     /// Copy-assignment. The string members are copied through CStringT_operator_assign, and the 1000 plain bytes from
     /// +16 to +1015 are copied one by one.
     /// </summary>
-    internal static unsafe CSerialPortHandle* CSerialPortHandle_operator_assign(CSerialPortHandle* b, CSerialPortHandle* A_0) {
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 12), (ATL.CStringT*)((nint)A_0 + 12));
+    internal static unsafe CSerialPortHandle* CSerialPortHandle_operator_assign(CSerialPortHandle* b, CSerialPortHandle* src) {
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 12), (ATL.CStringT*)((nint)src + 12));
         CSerialPortHandle* destination = (CSerialPortHandle*)((nint)b + 16);
         uint remaining;
         // The source is reached as destination plus a fixed distance, so one pointer walks both
-        // blocks. For example, if A_0 is 0x200 above b, every destination byte reads the byte
+        // blocks. For example, if src is 0x200 above b, every destination byte reads the byte
         // 0x200 further on.
-        int offset = (int)((nint)A_0 - (nint)b);
+        int offset = (int)((nint)src - (nint)b);
         remaining = 1000u;
         do {
             *(sbyte*)destination = *(sbyte*)(offset + (nint)destination);
@@ -220,15 +220,15 @@ internal partial class Module1
             remaining = remaining - 1u;
         } while (remaining > 0u);
 
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1016), (ATL.CStringT*)((nint)A_0 + 1016));
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1020), (ATL.CStringT*)((nint)A_0 + 1020));
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1024), (ATL.CStringT*)((nint)A_0 + 1024));
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1028), (ATL.CStringT*)((nint)A_0 + 1028));
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1032), (ATL.CStringT*)((nint)A_0 + 1032));
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1036), (ATL.CStringT*)((nint)A_0 + 1036));
-        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1040), (ATL.CStringT*)((nint)A_0 + 1040));
-        *(int*)((nint)b + 1044) = *(int*)((nint)A_0 + 1044);
-        *(int*)((nint)b + 1048) = *(int*)((nint)A_0 + 1048);
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1016), (ATL.CStringT*)((nint)src + 1016));
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1020), (ATL.CStringT*)((nint)src + 1020));
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1024), (ATL.CStringT*)((nint)src + 1024));
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1028), (ATL.CStringT*)((nint)src + 1028));
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1032), (ATL.CStringT*)((nint)src + 1032));
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1036), (ATL.CStringT*)((nint)src + 1036));
+        CStringT_operator_assign((ATL.CStringT*)((nint)b + 1040), (ATL.CStringT*)((nint)src + 1040));
+        *(int*)((nint)b + 1044) = *(int*)((nint)src + 1044);
+        *(int*)((nint)b + 1048) = *(int*)((nint)src + 1048);
         return b;
     }
 

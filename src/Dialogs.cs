@@ -5,9 +5,9 @@ internal unsafe partial class Module1
     internal static CArchiveTransmissionDlg* CArchiveTransmissionDlg_Construct(CArchiveTransmissionDlg* objptr, CAXWeatherStationDoc* pDoc)
     {
         if (s_vtblArchiveDlg == 0)
-            s_vtblArchiveDlg = AfxVtbl((nint)(delegate*<CArchiveTransmissionDlg*, AFX_MSGMAP*>)&ArchiveTransmissionDlg_GetMessageMap,
-                (nint)(delegate*<CArchiveTransmissionDlg*, CDataExchange*, void>)&ArchiveTransmissionDlg_DoDataExchange,
-                onOK: (nint)(delegate*<CArchiveTransmissionDlg*, void>)&ArchiveTransmissionDlg_OnOK);
+            s_vtblArchiveDlg = AfxVtbl((nint)(delegate*<CArchiveTransmissionDlg*, AFX_MSGMAP*>)&CArchiveTransmissionDlg_GetMessageMap,
+                (nint)(delegate*<CArchiveTransmissionDlg*, CDataExchange*, void>)&CArchiveTransmissionDlg_DoDataExchange,
+                onOK: (nint)(delegate*<CArchiveTransmissionDlg*, void>)&CArchiveTransmissionDlg_OnOK);
         *(int*)objptr = s_vtblArchiveDlg;
         objptr->_Base.m_nIDTemplate = IDD_ARCHIVE_TRANSMISSION;
         objptr->m_pDoc = (int)pDoc;
@@ -15,7 +15,7 @@ internal unsafe partial class Module1
     }
 
     internal static AFX_MSGMAP* CArchiveTransmissionDlg_GetThisMessageMap() => AfxMessageMap(ref s_mapArchiveDlg, CCmdTarget_GetThisMessageMap(),
-        (WM_SHOWWINDOW, 0, 0, AfxSig_vbu, (nint)(delegate*<CArchiveTransmissionDlg*, int, uint, void>)&ArchiveTransmissionDlg_OnShowWindow),
+        (WM_SHOWWINDOW, 0, 0, AfxSig_vbu, (nint)(delegate*<CArchiveTransmissionDlg*, int, uint, void>)&CArchiveTransmissionDlg_OnShowWindow),
         (WM_COMMAND, 0, 1501, AfxSig_v, (nint)(delegate*<CArchiveTransmissionDlg*, void>)&CArchiveTransmissionDlg_OnTransmissionQueueDirectoryDetails),
         (WM_COMMAND, 0, 1504, AfxSig_v, (nint)(delegate*<CArchiveTransmissionDlg*, void>)&CArchiveTransmissionDlg_OnArchivedObservationsDirectoryDetails),
         (WM_COMMAND, 0, 1502, AfxSig_v, (nint)(delegate*<CArchiveTransmissionDlg*, void>)&CArchiveTransmissionDlg_OnTransmissionLogDirectoryDetails));

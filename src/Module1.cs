@@ -41,36 +41,36 @@ internal partial class Module1
         _atexit_m((delegate*<void>)(&CAXWeatherStationApp_Destroy));
     }
 
-    internal static unsafe CShip* CopyShip(CShip* b, CShip* A_0)
+    internal static unsafe CShip* CopyShip(CShip* b, CShip* src)
     {
-        CStringT_operator_assign((CStringT*)((nint)b + 12), (CStringT*)((nint)A_0 + 12));
-        CStringT_operator_assign((CStringT*)((nint)b + 16), (CStringT*)((nint)A_0 + 16));
-        *(int*)((nint)b + 20) = *(int*)((nint)A_0 + 20);
-        CStringT_operator_assign((CStringT*)((nint)b + 24), (CStringT*)((nint)A_0 + 24));
-        CStringT_operator_assign((CStringT*)((nint)b + 28), (CStringT*)((nint)A_0 + 28));
-        CStringT_operator_assign((CStringT*)((nint)b + 32), (CStringT*)((nint)A_0 + 32));
-        CStringT_operator_assign((CStringT*)((nint)b + 36), (CStringT*)((nint)A_0 + 36));
-        CStringT_operator_assign((CStringT*)((nint)b + 40), (CStringT*)((nint)A_0 + 40));
-        CStringT_operator_assign((CStringT*)((nint)b + 44), (CStringT*)((nint)A_0 + 44));
-        CStringT_operator_assign((CStringT*)((nint)b + 48), (CStringT*)((nint)A_0 + 48));
-        CStringT_operator_assign((CStringT*)((nint)b + 52), (CStringT*)((nint)A_0 + 52));
-        CStringT_operator_assign((CStringT*)((nint)b + 56), (CStringT*)((nint)A_0 + 56));
-        CStringT_operator_assign((CStringT*)((nint)b + 60), (CStringT*)((nint)A_0 + 60));
-        CStringT_operator_assign((CStringT*)((nint)b + 64), (CStringT*)((nint)A_0 + 64));
-        CStringT_operator_assign((CStringT*)((nint)b + 68), (CStringT*)((nint)A_0 + 68));
-        CStringT_operator_assign((CStringT*)((nint)b + 72), (CStringT*)((nint)A_0 + 72));
-        CStringT_operator_assign((CStringT*)((nint)b + 76), (CStringT*)((nint)A_0 + 76));
-        CStringT_operator_assign((CStringT*)((nint)b + 80), (CStringT*)((nint)A_0 + 80));
-        CStringT_operator_assign((CStringT*)((nint)b + 84), (CStringT*)((nint)A_0 + 84));
+        CStringT_operator_assign((CStringT*)((nint)b + 12), (CStringT*)((nint)src + 12));
+        CStringT_operator_assign((CStringT*)((nint)b + 16), (CStringT*)((nint)src + 16));
+        *(int*)((nint)b + 20) = *(int*)((nint)src + 20);
+        CStringT_operator_assign((CStringT*)((nint)b + 24), (CStringT*)((nint)src + 24));
+        CStringT_operator_assign((CStringT*)((nint)b + 28), (CStringT*)((nint)src + 28));
+        CStringT_operator_assign((CStringT*)((nint)b + 32), (CStringT*)((nint)src + 32));
+        CStringT_operator_assign((CStringT*)((nint)b + 36), (CStringT*)((nint)src + 36));
+        CStringT_operator_assign((CStringT*)((nint)b + 40), (CStringT*)((nint)src + 40));
+        CStringT_operator_assign((CStringT*)((nint)b + 44), (CStringT*)((nint)src + 44));
+        CStringT_operator_assign((CStringT*)((nint)b + 48), (CStringT*)((nint)src + 48));
+        CStringT_operator_assign((CStringT*)((nint)b + 52), (CStringT*)((nint)src + 52));
+        CStringT_operator_assign((CStringT*)((nint)b + 56), (CStringT*)((nint)src + 56));
+        CStringT_operator_assign((CStringT*)((nint)b + 60), (CStringT*)((nint)src + 60));
+        CStringT_operator_assign((CStringT*)((nint)b + 64), (CStringT*)((nint)src + 64));
+        CStringT_operator_assign((CStringT*)((nint)b + 68), (CStringT*)((nint)src + 68));
+        CStringT_operator_assign((CStringT*)((nint)b + 72), (CStringT*)((nint)src + 72));
+        CStringT_operator_assign((CStringT*)((nint)b + 76), (CStringT*)((nint)src + 76));
+        CStringT_operator_assign((CStringT*)((nint)b + 80), (CStringT*)((nint)src + 80));
+        CStringT_operator_assign((CStringT*)((nint)b + 84), (CStringT*)((nint)src + 84));
         return b;
     }
 
-    internal static unsafe CPerson* CopyPerson(CPerson* b, CPerson* A_0)
+    internal static unsafe CPerson* CopyPerson(CPerson* b, CPerson* src)
     {
-        CStringT_operator_assign((CStringT*)((nint)b + 12), (CStringT*)((nint)A_0 + 12));
-        CStringT_operator_assign((CStringT*)((nint)b + 16), (CStringT*)((nint)A_0 + 16));
-        CStringT_operator_assign((CStringT*)((nint)b + 20), (CStringT*)((nint)A_0 + 20));
-        CStringT_operator_assign((CStringT*)((nint)b + 24), (CStringT*)((nint)A_0 + 24));
+        CStringT_operator_assign((CStringT*)((nint)b + 12), (CStringT*)((nint)src + 12));
+        CStringT_operator_assign((CStringT*)((nint)b + 16), (CStringT*)((nint)src + 16));
+        CStringT_operator_assign((CStringT*)((nint)b + 20), (CStringT*)((nint)src + 20));
+        CStringT_operator_assign((CStringT*)((nint)b + 24), (CStringT*)((nint)src + 24));
         return b;
     }
 
@@ -461,7 +461,7 @@ internal partial class Module1
         CStringT_operator_assign((CStringT*)((nint)b + 404), sDirectory);
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, f.__clr_placement_new_t A_2)
+    internal static unsafe void delete(void* pMemory, void* pPlace, f.__clr_placement_new_t placement)
     {
     }
 
@@ -551,7 +551,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal static unsafe void delete(void* A_0, void* A_1, g.__clr_placement_new_t A_2)
+    internal static unsafe void delete(void* pMemory, void* pPlace, g.__clr_placement_new_t placement)
     {
     }
 

@@ -10,7 +10,7 @@ internal unsafe partial class Module1
     static string CStringText(void* s) => new string(CSimpleStringT_GetString((ATL.CSimpleStringT*)s));
 
     internal static CRuntimeClass* CAXWeatherStationDoc_GetRuntimeClass() => AfxRuntimeClass(ref s_rtDoc, "CAXWeatherStationDoc",
-        sizeof(CAXWeatherStationDoc), (nint)(delegate*<CObject*>)&M_CAXWeatherStationDOC_CreateObject, CAmverSeasGpsDoc_GetThisClass());
+        sizeof(CAXWeatherStationDoc), (nint)(delegate*<CObject*>)&M_CAXWeatherStationDoc_CreateObject, CAmverSeasGpsDoc_GetThisClass());
 
     internal static CAXWeatherStationDoc* CAXWeatherStationDoc_Construct(CAXWeatherStationDoc* objptr)
     {

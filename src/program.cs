@@ -281,7 +281,7 @@ internal unsafe partial class Module1
         return CDialog_GetThisClass();
     }
 
-    public static void ArchiveTransmissionDlg_DoDataExchange(
+    public static void CArchiveTransmissionDlg_DoDataExchange(
         CArchiveTransmissionDlg* objptr,
         CDataExchange* pDX)
     {
@@ -299,12 +299,12 @@ internal unsafe partial class Module1
         DDX_Control(pDX, 1032, &objptr->m_ctrlTransmitWeatherStationObservationsMessage);
     }
 
-    public static AFX_MSGMAP* ArchiveTransmissionDlg_GetMessageMap(CArchiveTransmissionDlg* objptr)
+    public static AFX_MSGMAP* CArchiveTransmissionDlg_GetMessageMap(CArchiveTransmissionDlg* objptr)
     {
         return CArchiveTransmissionDlg_GetThisMessageMap();
     }
 
-    public static void ArchiveTransmissionDlg_OnOK(CArchiveTransmissionDlg* objptr)
+    public static void CArchiveTransmissionDlg_OnOK(CArchiveTransmissionDlg* objptr)
     {
         // UpdateData(1) copies the checkbox states into the member fields first. Without this
         // step, the document would receive the values that were present before the dialog was
@@ -319,7 +319,7 @@ internal unsafe partial class Module1
         CDialog_OnOK((CDialog*)objptr);
     }
 
-    public static void ArchiveTransmissionDlg_OnShowWindow(
+    public static void CArchiveTransmissionDlg_OnShowWindow(
         CArchiveTransmissionDlg* objptr,
         int bShow,
         uint nStatus)
@@ -353,7 +353,7 @@ internal unsafe partial class Module1
             nComMsg, lParam, dwInQueue, dwOutQueue);
     }
 
-    public static CObject* M_CAXWeatherStationDOC_CreateObject()
+    public static CObject* M_CAXWeatherStationDoc_CreateObject()
     {
         // The byte count passed to the allocator must match the native size of the document
         // object. The finally block frees the memory through the unwind helper only if the

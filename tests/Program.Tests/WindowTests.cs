@@ -192,7 +192,7 @@ public unsafe class WindowTests
     [Fact]
     public void SentencesKeepPartialLinesPassOverOthersAndVoidFixesReset()
     {
-        var doc = (CAXWeatherStationDoc*)Module1.M_CAXWeatherStationDOC_CreateObject();
+        var doc = (CAXWeatherStationDoc*)Module1.M_CAXWeatherStationDoc_CreateObject();
         var gps = &doc->_Base.m_GpsData;
         Set(&doc->m_sReceived, Rmc + "\r\n$WIMDA,29.92,I,1.01");
         Module1.CAXWeatherStationDoc_OnDataReceivedNotification(doc, 1, 0);
