@@ -495,10 +495,10 @@ internal unsafe partial class Module1
     {
         CAXWeatherStationView* objptr = (CAXWeatherStationView*)@new(6552U);
         var regionCreated = false;
-        CAXWeatherStationView* ocAxWeatherStationView;
+        CAXWeatherStationView* cAxWeatherStationView;
         try
         {
-            ocAxWeatherStationView = objptr != null
+            cAxWeatherStationView = objptr != null
                 ? CAXWeatherStationView_Construct(objptr)
                 : null;
             regionCreated = true;
@@ -508,7 +508,7 @@ internal unsafe partial class Module1
             if (!regionCreated) ___CxxCallUnwindDelDtor((delegate*<void*, void>)&OperatorDelete, (void*)objptr);
         }
 
-        return (CObject*)ocAxWeatherStationView;
+        return (CObject*)cAxWeatherStationView;
     }
 
     public static CRuntimeClass* CAXWeatherStationView_rtClass()
