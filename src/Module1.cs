@@ -765,13 +765,13 @@ internal partial class Module1
     internal static unsafe void ReleaseOwnedObject(go* b)
     {
         // The pointer is cleared after release so the owner never holds a dangling reference.
-        OwnedObject_Delete(*(int*)b);
+        DeletePointer((void*)*(int*)b);
         *(int*)b = 0;
     }
 
     internal static unsafe void ReleaseOwnedObject(gp* b)
     {
-        OwnedObject_Delete(*(int*)b);
+        DeletePointer((void*)*(int*)b);
         *(int*)b = 0;
     }
 

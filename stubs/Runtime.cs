@@ -322,7 +322,6 @@ internal unsafe partial class Module1
     internal static void basic_ios_destructor(std.basic_ios* p) { }
     internal static void PointerArray_CallConstructors(int p, uint n) { ZeroBytes((byte*)p, n * 4); }
     internal static void InstructionArray_CallConstructors(int p, uint n) { ZeroBytes((byte*)p, n * 8); }
-    internal static void OwnedObject_Delete(int p) { delete((void*)p); }
 
     // ATL strings: arena address of a NUL-terminated ANSI buffer, 0 = "".
     static sbyte* emptyText;
